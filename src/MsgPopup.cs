@@ -5,6 +5,11 @@ using UnityEngine;
 /// </summary>
 public class MsgPopup : MonoBehaviour {
 
+    public static class Key
+    {
+        public const int NOTNODIA = 1, PURCHASESUCCEED = 2, PURCHASEFAILED = 3, PURCHASE_RECOVERY = 4, NOTTIME_AD = 100, FAILED_LOAD_AD = 101;
+    }
+
     [SerializeField] UILabel m_textLabel;
     [SerializeField] UILabel m_okBtnLabel;
 

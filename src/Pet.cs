@@ -16,6 +16,11 @@ public class Pet : MonoBehaviour
         HarvestWait
     }
 
+    public enum Level
+    {
+        MAX = 10
+    }
+
     /// <summary>
     /// Selects resource, button offset, sprite, sound and effect: 1 materials, 2 gems, 3 stones, 4
     /// gold. Any other value leaves the button at the prefab position with the prefab sprite.
