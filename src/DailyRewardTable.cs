@@ -1,0 +1,39 @@
+/// <summary>
+/// Daily rewards for days 1..7 (Resources/Tables/DailyRewardTable.csv): rewardType 1 gold,
+/// 2 diamonds, 3 black pearls, and the amount. key is null past day 7.
+/// </summary>
+public static class DailyRewardTable
+{
+	private static TableData m_data;
+
+	private static TableData data
+	{
+		get
+		{
+			if (m_data == null)
+				Load();
+			return m_data;
+		}
+	}
+
+	public static bool Load()
+	{
+		m_data = TableData.Load("DailyRewardTable", "idx");
+		return m_data != null;
+	}
+
+	public static string key(int day)
+	{
+		return data.Text("key", day);
+	}
+
+	public static int rewardType(int day)
+	{
+		return data.Int("rewardType", day);
+	}
+
+	public static int amount(int day)
+	{
+		return data.Int("amount", day);
+	}
+}
