@@ -1,0 +1,6 @@
+// Stands in for NGUI's UICenterOnChild: the centring is not modelled, only the enabled flag.
+using UnityEngine;
+
+public class UICenterOnChild : MonoBehaviour
+{
+}
