@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Screen effect played after a rebirth.
+/// </summary>
+public class CameraEffect : MonoBehaviour
+{
+	public void StartEffect()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows a gold gain.
+/// </summary>
+public class GoldGainEffect : MonoBehaviour
+{
+	public void SetGold(long gold)
+	{
+	}
+}

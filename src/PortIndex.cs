@@ -1,0 +1,7 @@
+/// <summary>
+/// Ports with a meaning of their own.
+/// </summary>
+public enum PortIndex
+{
+	NapPort = 1
+}

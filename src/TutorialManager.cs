@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial: the message of the current step.
+/// </summary>
+public class TutorialManager : MonoBehaviour
+{
+	public void MsgSet()
+	{
+	}
+}
