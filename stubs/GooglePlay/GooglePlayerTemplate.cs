@@ -1,0 +1,10 @@
+// Stand-in for Stan's Assets' GooglePlayerTemplate: the signed-in player.
+public class GooglePlayerTemplate
+{
+	public GooglePlayerTemplate(string name)
+	{
+		this.name = name;
+	}
+
+	public string name { get; private set; }
+}
