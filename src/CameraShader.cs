@@ -5,6 +5,28 @@ public class CameraShader : MonoBehaviour
 {
 	private void Start()
 	{
+		this.allShaders = new Shader[]
+		{
+			Shader.Find("Custom/CameraShader1"),
+			Shader.Find("Custom/CameraShader2"),
+			Shader.Find("Custom/CameraShader3"),
+			Shader.Find("Custom/CameraShader4")
+		};
+		// A random order of all the shaders (Fisher-Yates).
+		this.randomShaderOrder = new int[this.allShaders.Length];
+		for (int i = 0; i < this.randomShaderOrder.Length; i++)
+		{
+			this.randomShaderOrder[i] = i;
+		}
+		for (int i = this.randomShaderOrder.Length - 1; i > 0; i--)
+		{
+			int j = Random.Range(0, i + 1);
+			int tmp = this.randomShaderOrder[i];
+			this.randomShaderOrder[i] = this.randomShaderOrder[j];
+			this.randomShaderOrder[j] = tmp;
+		}
+		this.randomShaderOrderIndex = 0;
+		this.cameraShaderMaterial = new Material(this.allShaders[this.randomShaderOrder[0]]);
 	}
 
 	private void Update()
