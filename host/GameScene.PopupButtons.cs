@@ -1,0 +1,18 @@
+// The buttons of the popups added with them (issue "Popups and settings"): the review popup's OK,
+// the full-screen ad popup's close button and the tutorial's own Next button with its label.
+using UnityEngine;
+using static SceneTools;
+
+public partial class GameScene
+{
+	[Part]
+	void BuildPopupButtons()
+	{
+		Button(reviewPopup.gameObject, "OkBtn", reviewPopup, "OkBtn");
+		Button(fullPopupAds.gameObject, "CloseBtn", fullPopupAds, "CloseBtn");
+
+		GameObject next = Button(tutorialManager.gameObject, "m_nextBtn", tutorialManager, "NextBtn");
+		Set(tutorialManager, "m_nextBtn", next);
+		Set(tutorialManager, "m_nextBtnLabel", Label(next, "m_nextBtnLabel", ""));
+	}
+}
