@@ -174,7 +174,9 @@ public class PopupsTests
 		s.Focus(false);
 		s.Focus(true);
 		Assert.True(Shown(s, Popups + "GamePause"));
-		Assert.Equal(0f, Time.timeScale);
+		long playTime = Save.userPlayTime;
+		s.Wait(2);
+		Assert.Equal(playTime, Save.userPlayTime);
 		s.Key("escape");
 		Assert.False(Shown(s, Popups + "GamePause"));
 		Assert.Equal(1f, Time.timeScale);
@@ -209,5 +211,18 @@ public class PopupsTests
 
 		Play("quit", false);
 		Assert.True(Save.gold >= gold);
+	}
+
+	[Fact]
+	public void CameraShaderRunsFromItsFirstFrameAndChangesShaderAfterSixSeconds()
+	{
+		HostSession s = Play("shader");
+		CameraShader shader = s.Find("Game/Camera").GetComponent<CameraShader>();
+		shader.enabled = true;
+		s.Wait(0.1f);
+		Material material = (Material)SceneTools.Get(shader, "cameraShaderMaterial");
+		string first = material.shader.name;
+		s.Wait(6);
+		Assert.NotEqual(first, material.shader.name);
 	}
 }
