@@ -12,7 +12,6 @@ public class StoreB2Cell : MonoBehaviour
 	[SerializeField] UILabel	m_nameLabel;
 	[SerializeField] UILabel	m_priceLabel;
 	[SerializeField] UILabel	m_ownedLabel;
-	[SerializeField] GameObject	m_buyBtnObj;
 	[SerializeField] UIButton	m_buyBtn;
 
 	public void Create(StoreRoot storeRoot, int heroIdx)
@@ -46,6 +45,6 @@ public class StoreB2Cell : MonoBehaviour
 	{
 		bool owned = Singleton<GameManager>.instance.userSaveData.GetHeroData(m_heroIdx);
 		NGUITools.SetActive(m_ownedLabel.gameObject, owned);
-		NGUITools.SetActive(m_buyBtnObj, !owned);
+		NGUITools.SetActive(m_buyBtn.gameObject, !owned);
 	}
 }

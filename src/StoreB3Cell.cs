@@ -15,7 +15,6 @@ public class StoreB3Cell : MonoBehaviour
 	[SerializeField] UILabel	m_priceLabel;
 	[SerializeField] UILabel	m_btnLabel;
 	[SerializeField] UILabel	m_maxLabel;
-	[SerializeField] GameObject	m_buyBtnObj;
 	[SerializeField] UIButton	m_buyBtn;
 
 	public void Create(StoreRoot storeRoot, int petIdx)
@@ -54,7 +53,7 @@ public class StoreB3Cell : MonoBehaviour
 
 		bool max = owned && level >= (int)Pet.Level.MAX;
 		NGUITools.SetActive(m_maxLabel.gameObject, max);
-		NGUITools.SetActive(m_buyBtnObj, !max);
+		NGUITools.SetActive(m_buyBtn.gameObject, !max);
 		if (!max)
 		{
 			m_btnLabel.text = LocalTable.text(owned ? "BT_SHOP_UPGRADE" : "BT_SHOP_BUY");
