@@ -1,0 +1,77 @@
+// Tables: the Game scene's loader brings GameManager into Init, every text key the code uses has a
+// text, and the texts that callers format hold the placeholders they fill.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class TablesTests
+{
+	[Fact]
+	public void LoaderBringsGameManagerPastLoadingIntoInit()
+	{
+		using TestHost host = new TestHost();
+		Assert.False(host.Shown("Game/UI/Loading"));
+		Assert.True(host.Save.fishnetLevel >= 1);
+	}
+
+	static string SourceDir()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "src")))
+			dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "src");
+	}
+
+	[Fact]
+	public void EveryKeyTheCodePassesToLocalTableHasAText()
+	{
+		Regex literal = new Regex("LocalTable\\.text\\(\\s*\"([A-Z0-9_]+)\"\\s*\\)");
+		var keys = Directory.GetFiles(SourceDir(), "*.cs")
+			.SelectMany(f => literal.Matches(File.ReadAllText(f)).Select(m => m.Groups[1].Value))
+			.Distinct().ToList();
+		Assert.True(keys.Count > 80);
+		Assert.All(keys, k => Assert.NotNull(LocalTable.text(k)));
+
+		Assert.All(Enumerable.Range(1, 4), p => Assert.NotNull(LocalTable.text(string.Format("PET{0}_INFO2", p))));
+		Assert.All(Enumerable.Range(1, 27), f => Assert.NotNull(LocalTable.text(FishTable.fishname(FishTable.key(f)))));
+		Assert.All(Enumerable.Range(1, 30), s => Assert.NotNull(LocalTable.text(ShipTable.shipName(s))));
+		Assert.All(Enumerable.Range(2, 50), p => Assert.NotNull(LocalTable.text(PortTable.portName(p))));
+		Assert.All(Enumerable.Range(1, 18), a => Assert.NotNull(LocalTable.text(AchievementsTable.desc(a))));
+		Assert.All(Enumerable.Range(1, 7), s => Assert.NotNull(LocalTable.text(SailorTable.nickName(s))));
+		Assert.All(Enumerable.Range(1, 4), p => Assert.NotNull(LocalTable.text(PetListTable.petName(p))));
+	}
+
+	[Theory]
+	[InlineData("UI_FISH_AMOUNT", 2)]
+	[InlineData("UI_GOLDFISH_WEIGHT", 1)]
+	[InlineData("UI_SHOP_POTION_ITEM1_DESC", 2)]
+	[InlineData("UI_SHOP_POTION_ITEM4_DESC", 2)]
+	[InlineData("UI_MINIGAME_COUNT", 1)]
+	[InlineData("UI_MINIGAME_SCORETABLE3", 1)]
+	[InlineData("BT_MINIGAME2", 1)]
+	[InlineData("UI_SAILOR_INFO1", 2)]
+	[InlineData("UI_SAILOR_INFO2", 1)]
+	[InlineData("UI_SHIP_INFO1", 1)]
+	[InlineData("UI_SHIP_INFO2", 1)]
+	[InlineData("PET1_INFO2", 2)]
+	public void FormattedTextsHoldThePlaceholdersTheirCallersFill(string key, int count)
+	{
+		string text = LocalTable.text(key);
+		for (int i = 0; i < count; i++)
+			Assert.Contains("{" + i + "}", text);
+		string.Format(text, Enumerable.Range(0, count).Select(i => (object)i).ToArray());
+	}
+
+	[Fact]
+	public void KeysPastTheLastRowAreNull()
+	{
+		Assert.Null(ShipTable.key(31));
+		Assert.Null(SailorUpgradeTable.key(1, 10));
+		Assert.Null(PetUpgradeTable.key(1, (int)Pet.Level.MAX + 1));
+		Assert.Null(CaptainUpgradeTable.key(1, 21));
+		Assert.Equal(0, CaptainUpgradeTable.valueX(9, 0));
+		Assert.Equal(50, AchievementsTable.goal(18));
+	}
+}
