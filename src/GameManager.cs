@@ -2206,6 +2206,7 @@ public class GameManager : Singleton<GameManager> {
 				UpdateShipLevelLabel();
 				m_shipPage.ShipUseAllUpdate();
 				SetSailorFishnetLevel();
+				m_mapUI.ShipChange(shipLevel);
 				CheckConfirmIcon(4);
 
 				if( !m_sfxOff )
@@ -2499,7 +2500,7 @@ public class GameManager : Singleton<GameManager> {
 
 		for (int i = 0;i < 10;++i) {
 			int iRandomPet = Random.Range(1, 5);
-			if( !userSaveData.GetPetData(i) )
+			if( !userSaveData.GetPetData(iRandomPet) )
 			{
 				AddPet(iRandomPet, 2);
 				m_randromPet = true;

@@ -813,7 +813,7 @@ public class QuestManager : Singleton<QuestManager>
 			m_dolphinGainTextLabel.text = LocalTable.text("UI_FEVER_OBTAIN");
 
 			m_gameManager.userSaveData.AddRecordDolphinCount(1);
-			if (m_gameManager.userSaveData.record_gamblingCount == AchievementsTable.goal(16))
+			if (m_gameManager.userSaveData.record_dolphinCount == AchievementsTable.goal(16))
 			{
 				if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
 				{

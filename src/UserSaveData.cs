@@ -729,15 +729,14 @@ public class UserSaveData : SerializedMonoBehaviour
 			_questFishQty = 	jsondata["_questFishQty"].AsInt;
 			_goldFishWeight = 	jsondata["_goldFishWeight"].AsInt;
 			
-			// Read with AsInt although written as the full long text, so a count above int range
-			// does not come back as it went out.
-			_record_fishCount = 	jsondata["_record_fishCount"].AsInt;
+			// Written as the full long text, so read back as a long.
+			_record_fishCount = 	System.Convert.ToInt64( jsondata["_record_fishCount"].Value );
 			_feat_fishCountLevel =  jsondata["_feat_fishCountLevel"].AsInt;
 			
 			_record_monsterCount = 		jsondata["_record_monsterCount"].AsInt;
 			_feat_monsterCountLevel = 	jsondata["_feat_monsterCountLevel"].AsInt;
 
-			_record_distance = 			jsondata["_record_distance"].AsInt;
+			_record_distance = 			System.Convert.ToInt64( jsondata["_record_distance"].Value );
 			_feat_distanceLevel = 		jsondata["_feat_distanceLevel"].AsInt;
 
 			_record_rebirthCount = 		jsondata["_record_rebirthCount"].AsInt;
