@@ -1,7 +1,6 @@
 // The shop's pages, diamond purchases, store purchases with the unpaid billing stand-in, ad rewards,
 // potions and the daily reward, played through the host's Game scene.
 using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -12,29 +11,22 @@ public class ShopTests : IDisposable
 	const string Daily = "Game/UI/Popups/DailyRewardPopup/";
 	const long Hour = 60 * 60 * 1000;
 
-	readonly HostSession m_host = new HostSession();
-	readonly GameManager m_gm;
-
-	public ShopTests()
-	{
-		m_host.Start(new HostOptions { DataDir = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N")), Seed = 1 });
-		m_host.Wait(5);
-		m_gm = UnityEngine.Object.FindObjectOfType<GameManager>();
-	}
+	readonly TestHost m_host = new TestHost();
 
 	// The shop leaves the billing and ad events when it closes; an open one would hear the next test's.
 	public void Dispose()
 	{
-		if (m_host.Find("Game/UI/Popups/StoreRoot").activeSelf)
+		if (m_host.Shown("Game/UI/Popups/StoreRoot"))
 			m_host.Tap(Store + "ShopClose");
+		m_host.Dispose();
 	}
 
-	UserSaveData Save => m_gm.userSaveData;
-	string Text(string path) => m_host.Find(path).GetComponent<UILabel>().text;
-	bool Active(string path) => m_host.Find(path).activeInHierarchy;
+	UserSaveData Save => m_host.Save;
+	string Text(string path) => m_host.Text(path);
+	bool Active(string path) => m_host.Shown(path);
 	bool Enabled(string path) => m_host.Find(path).GetComponent<UIButton>().isEnabled;
 	string Msg => Text("Game/UI/Popups/MsgPopup/m_textLabel");
-	int Limit(string field) => (int)typeof(GameManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_gm);
+	int Limit(string field) => (int)typeof(GameManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_host.Game);
 
 	[Fact]
 	public void EachShopButtonOpensItsTab()
@@ -47,7 +39,7 @@ public class ShopTests : IDisposable
 			m_host.Tap("Game/UI/" + buttons[i]);
 			for (int page = 1; page <= 6; page++)
 				Assert.Equal(page == i + 1, Active(Store + "StoreB" + page + "Root"));
-			Assert.Contains(rows[i], string.Join("\n", m_host.Screen(Store + "StoreB" + (i + 1) + "Root")));
+			Assert.Contains(rows[i], m_host.Screen(Store + "StoreB" + (i + 1) + "Root"));
 			m_host.Tap(Store + "ShopClose");
 		}
 	}
@@ -89,7 +81,7 @@ public class ShopTests : IDisposable
 	{
 		m_host.Tap("Game/UI/Top/DiaShopBtn");
 		int diamonds = Save.diamond;
-		m_host.Tap(Store + "StoreB6Root/StoreB6Cell1/m_buyBtn");
+		m_host.Session.Tap(Store + "StoreB6Root/StoreB6Cell1/m_buyBtn");
 		Assert.True(Active("Game/UI/GameLoading"));
 		m_host.Wait(0.1f);
 		Assert.False(Active("Game/UI/GameLoading"));
@@ -101,7 +93,7 @@ public class ShopTests : IDisposable
 	public void RestorePurchasesShowsTheRecovery()
 	{
 		m_host.Tap("Game/UI/Right/ShopBtn");
-		m_host.Tap(Store + "RestorePurchase");
+		m_host.Session.Tap(Store + "RestorePurchase");
 		Assert.True(Active("Game/UI/GameLoading"));
 		m_host.Wait(0.1f);
 		Assert.False(Active("Game/UI/GameLoading"));
@@ -131,20 +123,18 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void AdsGiveATrialHeroAndAFreePotion()
 	{
-		m_host.Wait(10);
+		m_host.Wait(12);
 		Assert.True(Active("Game/UI/Left/PotionBtn/m_potionIcon"));
 		long start = Singleton<TimeManager>.instance.GetOnlineTime();
 
 		m_host.Tap("Game/UI/Right/HeroShopBtn");
 		m_host.Tap(Store + "StoreB2Root/AdBtn");
-		m_host.Wait(0.1f);
 		Assert.InRange(Save.adsHeroTime, start, Singleton<TimeManager>.instance.GetOnlineTime());
 		Assert.False(Enabled(Store + "StoreB2Root/AdBtn"));
 		Assert.StartsWith("00:59:", Text(Store + "StoreB2Root/AdBtn/m_adLabel"));
 
 		m_host.Tap(Store + "B4_Btn");
 		m_host.Tap(Store + "StoreB4Root/AdBtn");
-		m_host.Wait(0.1f);
 		Assert.Equal(1, Save.GetPotionData(1) + Save.GetPotionData(2) + Save.GetPotionData(3) + Save.GetPotionData(4));
 		Assert.True(Save.adsPotionTime >= start);
 		Assert.False(Active("Game/UI/Left/PotionBtn/m_potionIcon"));
@@ -154,7 +144,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void DailyRewardIsClaimedOnceIn24Hours()
 	{
-		m_host.Wait(10);
+		m_host.Wait(12);
 		Assert.True(Active("Game/UI/Left/DailyBtn/m_dailyIcon"));
 		m_host.Tap("Game/UI/Left/DailyBtn");
 		Assert.Equal("10,000 gold", Text(Daily + "m_rewardLabel"));
