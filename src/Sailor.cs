@@ -4,7 +4,8 @@ using UnityEngine;
 /// Captain or sailor on a seat of the ship. Every 60 / fishingSpeed seconds, faster by the percent
 /// of captain ability 2, it catches bait-value fish (twice with potion 1) of a random species up to
 /// the fishnet value while the fish market has room. A hired sailor also gathers material 1 (twice
-/// with potion 2) while the material store has room. Its sailor index comes from its seat through
+/// with potion 2) while the material store has room; a catch is cut to the room left. Each catch
+/// counts toward the dolphin fever and brings the golden fish set by SetGoldFish. Its sailor index comes from its seat through
 /// GameManager.GetSailorSpot, looked up on every catch because AddSailor moves the crew between
 /// seats. A ui sailor is only a preview in the crew list and does not fish.
 /// </summary>
