@@ -29,16 +29,46 @@ public partial class GameScene
 		BuildScenarioPage();
 
 		battleUI = Popup<BattleUI>("BattleUI");
-		Button(battleUI.gameObject, "EscapeBtn", battleUI, "EscapeBtn");
+		Set(battleUI, "m_escapeLabel", Label(Button(battleUI.gameObject, "EscapeBtn", battleUI, "EscapeBtn"), "m_escapeLabel", ""));
 
-		jailPage = Popup<JailPage>("JailPage");
-		Button(jailPage.gameObject, "CloseBtn", jailPage, "CloseBtn");
-		jailPopup = Child<JailPopup>(jailPage.gameObject, "JailPopup");
+		BuildJail();
+	}
+
+	/// <summary>The jail stays active (it counts its monsters' production time) and shows or
+	/// hides its panel: cells 1..10 with a label each (JailPage binds their taps), and the sell and
+	/// buy popups.</summary>
+	void BuildJail()
+	{
+		GameObject go = Child(popups, "JailPage");
+		jailPage = go.AddComponent<JailPage>();
+		GameObject panel = Child(go, "m_jailPanel");
+		Set(jailPage, "m_jailPanel", panel);
+		Set(jailPage, "m_titleLabel", Label(panel, "m_titleLabel", ""));
+		Button(panel, "CloseBtn", jailPage, "CloseBtn");
+		GameObject[] cells = new GameObject[10];
+		for (int i = 0; i < cells.Length; i++)
+		{
+			cells[i] = Child(panel, "Cell" + (i + 1));
+			cells[i].AddComponent<UIButton>();
+			Label(cells[i], "Label", "");
+		}
+		Set(jailPage, "m_cellObj", cells);
+		Hide(panel);
+
+		jailPopup = Child<JailPopup>(go, "JailPopup");
+		Set(jailPage, "m_jailPopup", jailPopup);
+		Set(jailPopup, "m_jailPage", jailPage);
 		jailSellPopup = Child(jailPopup.gameObject, "JailSellPopup");
+		Set(jailPopup, "m_sellPopup", jailSellPopup);
+		Set(jailPopup, "m_sellLabel", Label(jailSellPopup, "m_sellLabel", ""));
+		Set(jailPopup, "m_sellBtnLabel", Label(Button(jailSellPopup, "SellBtn", jailPopup, "SellBtn"), "m_sellBtnLabel", ""));
 		Button(jailSellPopup, "CloseSellPopupBtn", jailPopup, "CloseSellPopupBtn");
 		jailBuyPopup = Child(jailPopup.gameObject, "JailBuyPopup");
+		Set(jailPopup, "m_buyPopup", jailBuyPopup);
+		Set(jailPopup, "m_buyLabel", Label(jailBuyPopup, "m_buyLabel", ""));
+		Set(jailPopup, "m_buyBtnLabel", Label(Button(jailBuyPopup, "BuyBtn", jailPopup, "BuyBtn"), "m_buyBtnLabel", ""));
 		Button(jailBuyPopup, "CloseBuyPopupBtn", jailPopup, "CloseBuyPopupBtn");
-		Hide(jailSellPopup, jailBuyPopup);
+		Hide(jailSellPopup, jailBuyPopup, jailPopup.gameObject);
 	}
 
 	/// <summary>The arrival panel: its animator plays "PortIn_center" when shown, which ends with
@@ -69,7 +99,9 @@ public partial class GameScene
 		miniGame = Popup<MiniGame>("MiniGame");
 		MiniGame m = miniGame;
 		GameObject go = m.gameObject;
-		Set(m, "m_Spinner", Child<SpinnerDG>(go, "m_Spinner"));
+		SpinnerDG spinner = Child<SpinnerDG>(go, "m_Spinner");
+		Set(spinner, "m_miniGame", m);
+		Set(m, "m_Spinner", spinner);
 		// Only its speed is used: 0 holds the wheel's animation, 1 plays it.
 		Set(m, "m_SpinAnimator", Child<Animator>(go, "m_SpinAnimator"));
 		GameObject spin = Button(go, "SpinBtn", m, "SpinBtn");

@@ -39,8 +39,9 @@
 //   Game/UI/Popups/WorldMap/ScenarioBtn, MapClose
 //   Game/UI/Popups/ScenarioPage/LeftBtn, RightBtn, Close
 //   Game/UI/Popups/BattleUI/EscapeBtn
-//   Game/UI/Popups/JailPage/CloseBtn, JailPage/JailPopup/JailSellPopup/CloseSellPopupBtn,
-//                                    JailPage/JailPopup/JailBuyPopup/CloseBuyPopupBtn
+//   Game/UI/Popups/JailPage/m_jailPanel/CloseBtn, m_jailPanel/CellN (N = 1..10, bound by JailPage)
+//   Game/UI/Popups/JailPage/JailPopup/JailSellPopup/SellBtn, CloseSellPopupBtn,
+//                                     JailPopup/JailBuyPopup/BuyBtn, CloseBuyPopupBtn
 //   Game/UI/Sea/PetPosition/PetSeatN/PetN/m_petBody/PetBtn (pets 1, 3, 4; pet 2 rides on the
 //     ship: Game/UI/Sea/UserShip/<ship>/PetSeat/Pet2/...), .../PetN/onExperienceBtn (trial pet),
 //     .../PetN/m_petBody/CatchBalloon/m_FishBtn                                   Pet.onFishBtn (bound by Pet)

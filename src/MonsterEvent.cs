@@ -8,8 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public class MonsterEvent : Singleton<MonsterEvent>
 {
-	[SerializeField] private float m_minInterval = 120f;
-	[SerializeField] private float m_maxInterval = 300f;
+	[SerializeField] private float m_minInterval = 60f;
+	[SerializeField] private float m_maxInterval = 180f;
 
 	private MapUI m_mapUI;
 	private float m_eventTime;
