@@ -104,8 +104,11 @@ public class VoyageTests : IDisposable
 		ArriveAtPort2();
 		Assert.True(Shown(Popups + "ScenarioPopup"));
 		Assert.Equal("Log 2: Gull Point", Text(Popups + "ScenarioPopup/m_bookObj/m_scenarioTitleLabel"));
+		string story = "Gulls follow the boat all the way in.\nThe crew shares the catch with them.";
+		string text = Popups + "ScenarioPopup/m_bookObj/m_scrollView/ScenarioText";
+		Assert.True(Text(text).Length < story.Length, "still typing");
 		Tap(Popups + "ScenarioPopup/m_bookObj/Skip");
-		Assert.StartsWith("Gulls follow the boat", Text(Popups + "ScenarioPopup/m_bookObj/m_scrollView/ScenarioText"));
+		Assert.Equal(story, Text(text));
 		Assert.False(Shown(Popups + "ScenarioPopup/m_bookObj/Skip"));
 		Tap(Popups + "ScenarioPopup/CloseBtn");
 		Assert.False(Shown(Popups + "ScenarioPopup"));
