@@ -1,34 +1,17 @@
 // The voyage through the Game scene: sailing and ports, the story book, the roulette, the world
 // map and logbook, monsters, battle and jail, offline sailing.
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class VoyageTests : IDisposable
 {
 	const string Popups = "Game/UI/Popups/";
-	readonly string m_dir = Path.Combine(Path.GetTempPath(), "voyage-" + Guid.NewGuid().ToString("N"));
-	HostSession m_session;
-
-	public VoyageTests()
-	{
-		Launch();
-	}
+	readonly TestHost m_host = new TestHost();
 
 	public void Dispose()
 	{
-		Engine.Reset();
-		Directory.Delete(m_dir, true);
-	}
-
-	// Starts the game on the save in m_dir and waits until the loading overlay is gone.
-	void Launch()
-	{
-		m_session = new HostSession();
-		m_session.Start(new HostOptions { DataDir = m_dir });
-		for (int i = 0; i < 60 && (Engine.Find("Game/UI/Loading") == null || Engine.Find("Game/UI/Loading").activeSelf); i++)
-			m_session.Wait(0.5f);
+		m_host.Dispose();
 	}
 
 	// Closes the game after changing its save (as time or an earlier session left it), and starts
@@ -37,7 +20,7 @@ public class VoyageTests : IDisposable
 	{
 		change(Save);
 		Save.SaveData();
-		Launch();
+		m_host.Start();
 	}
 
 	// The player was away that many seconds.
@@ -46,23 +29,17 @@ public class VoyageTests : IDisposable
 		s.userLastTime = Singleton<TimeManager>.instance.GetOnlineTime() - seconds * 1000L;
 	}
 
-	static UserSaveData Save => Singleton<GameManager>.instance.userSaveData;
+	UserSaveData Save => m_host.Save;
 	static MapUI Map => UnityEngine.Object.FindObjectOfType<MapUI>();
-
-	static bool Shown(string path) => Engine.Find(path).activeInHierarchy;
-
-	static string Text(string path) => Engine.Find(path).GetComponent<UILabel>().text;
-
-	void Tap(string path)
-	{
-		m_session.Tap(path);
-	}
+	bool Shown(string path) => m_host.Shown(path);
+	string Text(string path) => m_host.Text(path);
+	void Tap(string path) => m_host.Tap(path);
 
 	// Waits until the object is shown, at most the given seconds.
 	void WaitFor(string path, float seconds)
 	{
 		for (float t = 0; t < seconds && !Shown(path); t += 1)
-			m_session.Wait(1);
+			m_host.Wait(1);
 		Assert.True(Shown(path), path);
 	}
 
@@ -70,7 +47,7 @@ public class VoyageTests : IDisposable
 	void ArriveAtPort2()
 	{
 		Relaunch(s => Away(s, 200));
-		m_session.Wait(2.5f);
+		m_host.Wait(2.5f);
 		Assert.True(Shown(Popups + "PortInCenter"));
 	}
 
@@ -82,19 +59,19 @@ public class VoyageTests : IDisposable
 		Assert.InRange(Map.distanceProgress, 0.9f, 0.99f);
 
 		WaitFor(Popups + "PortInCenter", 20);
-		m_session.Wait(1.5f);
+		m_host.Wait(1.5f);
 		Assert.Equal("Gull Point", Text(Popups + "PortInCenter/m_portNameLabel"));
 		Assert.Equal("Tickets: 1", Text(Popups + "PortInCenter/MiniGameBtn/m_minigameCountLabel"));
 		Assert.Equal(1, Save.ticket);
 		Assert.Equal(1, Save.distance);
-		m_session.Wait(30);
+		m_host.Wait(30);
 		Assert.Equal(1, Map.distance);
 
 		Tap(Popups + "PortInCenter/CloseBtn");
-		m_session.Wait(2);
+		m_host.Wait(2);
 		Assert.False(Shown(Popups + "PortInCenter"));
 		Assert.Equal(3, Map.targetPortIdx);
-		m_session.Wait(36);
+		m_host.Wait(36);
 		Assert.InRange(Map.distanceProgress, 0.18f, 0.22f);
 	}
 
@@ -115,7 +92,7 @@ public class VoyageTests : IDisposable
 
 		// Back to the start of the voyage (as a rebirth leaves it): port 2 again.
 		Relaunch(s => { s.targetPort = 2; s.distance = 0; Away(s, 200); });
-		m_session.Wait(2.5f);
+		m_host.Wait(2.5f);
 		Assert.True(Shown(Popups + "PortInCenter"));
 		Assert.False(Shown(Popups + "ScenarioPopup"));
 	}
@@ -125,7 +102,7 @@ public class VoyageTests : IDisposable
 	{
 		UnityEngine.Random.InitState(seed);
 		Tap(Popups + "MiniGame/" + button);
-		m_session.Wait(3.5f);
+		m_host.Wait(3.5f);
 	}
 
 	static int SeedFor(int segment)
@@ -155,7 +132,7 @@ public class VoyageTests : IDisposable
 		int diamonds = Save.diamond;
 		UnityEngine.Random.InitState(SeedFor(7));
 		Tap(Popups + "MiniGame/AdSpinBtn");
-		m_session.Wait(3.5f);
+		m_host.Wait(3.5f);
 		Assert.Equal("27500", Text(Popups + "MiniGame/m_ScoreLabel"));
 		Assert.True(Shown(Popups + "MiniGame/m_ResultPopup"));
 		int paid = int.Parse(Text(Popups + "MiniGame/m_ResultPopup/m_ResultAmountLabel"));
@@ -164,7 +141,7 @@ public class VoyageTests : IDisposable
 
 		Tap(Popups + "MiniGame/m_ResultPopup/ResultPopupClose");
 		Assert.Equal("+" + paid, Text("Game/UI/Effects/RouletteEffect/Effect/m_amountLabel"));
-		m_session.Wait(2);
+		m_host.Wait(2);
 		Assert.Null(Engine.Find("Game/UI/Effects/RouletteEffect"));
 	}
 
@@ -228,7 +205,7 @@ public class VoyageTests : IDisposable
 		string name = Text(Popups + "BattleUI/m_nameLabel");
 		// Monsters 1 and 2 (60 and 120 hp) against 5 damage a second.
 		for (int t = 0; t < 30 && Shown(Popups + "BattleUI"); t++)
-			m_session.Wait(1);
+			m_host.Wait(1);
 		Assert.False(Shown(Popups + "BattleUI"));
 		Assert.Equal(1, Save.record_monsterCount);
 		int monster = Save.GetPrisonData(1);
@@ -245,7 +222,7 @@ public class VoyageTests : IDisposable
 		long gold = Save.gold;
 		Tap("Game/UI/Right/JailBtn");
 		Assert.StartsWith("Giant Crab: +1 black pearls in 00:0", Text(Popups + "JailPage/m_jailPanel/Cell1/Label"));
-		m_session.Wait(3.5f);
+		m_host.Wait(3.5f);
 		Assert.Equal(pearls + 1, Save.blackPearl);
 		Assert.Matches(@"^Giant Crab: \+1 black pearls in (10:00|09:5\d)$", Text(Popups + "JailPage/m_jailPanel/Cell1/Label"));
 
@@ -274,7 +251,7 @@ public class VoyageTests : IDisposable
 	public void OfflineSailingStopsAtTheNextPort()
 	{
 		Relaunch(s => Away(s, 36000));
-		m_session.Wait(1.5f);
+		m_host.Wait(1.5f);
 		Assert.Equal(1, Map.distance);
 		Assert.Equal(3, Save.targetPort);
 		Assert.Equal(1, Save.ticket);
