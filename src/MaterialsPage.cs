@@ -1,33 +1,67 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Materials page: one row per material with its count, sale and exchange buttons.
+/// Materials page: one MaterialsCell per material 1 to 15 with its count, sale and exchange
+/// buttons.
 /// </summary>
-public class MaterialsPage : MonoBehaviour
-{
-	public bool m_bStart;
+public class MaterialsPage : MonoBehaviour {
 
-	public void MatNumberAllUpdate()
-	{
+	public GameObject	m_materialsCellPrefab;
+
+	Dictionary< int, MaterialsCell>	m_materialsDic = new Dictionary<int, MaterialsCell>();
+
+	[SerializeField]
+	GameObject	m_scrollViewGrid;
+	UIGrid		m_uiGrid;
+
+	/// <summary>
+	/// Set once the cells exist; GameManager then refreshes the counts and clears it.
+	/// </summary>
+	public bool	m_bStart;
+
+	void Start () {
+
+		m_uiGrid = m_scrollViewGrid.GetComponent<UIGrid>();
+
+		// GameManager keeps materials 1 to 15.
+		for (int matIdx=1; matIdx<16 ;matIdx++) {
+
+			GameObject	new_obj = NGUITools.AddChild(m_scrollViewGrid, m_materialsCellPrefab);
+
+			MaterialsCell	materialsCell = new_obj.GetComponent<MaterialsCell>();
+			materialsCell.Create( matIdx );
+			m_materialsDic.Add(matIdx, materialsCell);
+		}
+
+		m_uiGrid.repositionNow = true;
+
+		m_bStart = true;
 	}
 
-	public void MatNumberUpdate(int matIdx)
-	{
+	public void	MatNumberAllUpdate() {
+		foreach (MaterialsCell cell in m_materialsDic.Values) {
+			cell.UpdateMatData();
+		}
 	}
 
-	public void AddMatEffect(int matIdx)
-	{
+	public void	MatNumberUpdate(int matIdx) {
+		m_materialsDic[matIdx].UpdateMatData();
 	}
 
-	public void SellMatEffect(int matIdx)
-	{
+	public void	AddMatEffect(int matIdx) {
+		m_materialsDic[matIdx].AddMatEffect();
 	}
 
-	public void ChangeMatEffect(int matIdx)
-	{
+	public void	SellMatEffect(int matIdx) {
+		m_materialsDic[matIdx].SellMatEffect();
 	}
 
-	public void ChangeAddMatEffect(int matIdx)
-	{
+	public void	ChangeMatEffect(int matIdx) {
+		m_materialsDic[matIdx].ChangeMatEffect();
+	}
+
+	public void	ChangeAddMatEffect(int matIdx) {
+		m_materialsDic[matIdx].ChangeAddMatEffect();
 	}
 }
