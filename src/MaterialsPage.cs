@@ -28,6 +28,7 @@ public class MaterialsPage : MonoBehaviour {
 		for (int matIdx=1; matIdx<16 ;matIdx++) {
 
 			GameObject	new_obj = NGUITools.AddChild(m_scrollViewGrid, m_materialsCellPrefab);
+			new_obj.name = matIdx.ToString();
 
 			MaterialsCell	materialsCell = new_obj.GetComponent<MaterialsCell>();
 			materialsCell.Create( matIdx );
