@@ -112,6 +112,13 @@ public class PagesTests
 		Assert.Equal(storage + 40 + 40, gm.GetStorageRemainingSpace());
 		Assert.Equal("Catches 5 kinds of fish > 6", host.Text(Gear + "3/m_valueLabel"));
 		Assert.Equal(1000000 - 5000 - 5000 - 10000 - 8000, host.Save.gold);
+		// The captain now catches a fifth species, and three fish a catch.
+		Assert.Equal(0, gm.GetFishNumber(5));
+		int room = gm.GetFisheryRemainingSpace();
+		host.Wait(120);
+		Assert.True(gm.GetFishNumber(5) > 0);
+		Assert.Equal(0, gm.GetFishNumber(6));
+		Assert.Equal(0, (room - gm.GetFisheryRemainingSpace()) % 3);
 	}
 
 	[Fact]
