@@ -195,6 +195,52 @@ public class PopupsTests : IDisposable
 	}
 
 	[Fact]
+	public void TutorialRunsFromItsFirstStepToItsEnd()
+	{
+		const string Tuto = Popups + "Tutorial/";
+		string[] taps = { Tuto + "m_nextBtn", "Game/UI/Pages/FishsalePage/FishAllSellBtn", "Game/UI/Menu/Btn_Fishsale",
+			"Game/UI/Menu/Btn_Fman", "Game/UI/Pages/SailorPage/m_uiScrollView/m_scrollViewGrid/0/SailorBuyGoldBtn",
+			"Game/UI/Menu/Btn_Captain", "Game/UI/Menu/Btn_Ship", "Game/UI/Menu/Btn_Gear", "Game/UI/Menu/Btn_Mat",
+			"Game/UI/Pages/MaterialsPage/m_scrollViewGrid/1/MatExBtn", Tuto + "m_nextBtn" };
+		Tap(Popups + "Prologue/Close");
+		for (int step = 0; step < taps.Length; step++)
+		{
+			Assert.Equal(LocalTable.text("TUTORIAL_STEP_" + step).Replace("\\n", "\n"), Text(Tuto + "m_msgLabel"));
+			Assert.Equal(step == 0 || step == 10, Shown(Tuto + "m_nextBtn"));
+			Tap(taps[step]);
+		}
+		Assert.False(Shown(Popups + "Tutorial"));
+
+		m_host.Start();
+		Assert.False(Shown(Popups + "Tutorial"));
+	}
+
+	[Fact]
+	public void ReviewPopupOpensAtShipFiveAndOkStopsItComingBack()
+	{
+		const string Ship = "Game/UI/Pages/ShipPage/m_uiScrollView/m_scrollViewGrid/";
+		const string Review = Popups + "ReviewPopup";
+		Save.shipLevel = 4;
+		for (int mat = 2; mat <= 4; mat++)
+			Save.SetMaterialsCount(mat, 100);
+		m_host.Veteran();
+		Tap("Game/UI/Debug/AddGoldTest");
+		Tap("Game/UI/Menu/Btn_Ship");
+		Tap(Ship + "5/ShipBuyGoldBtn");
+		Assert.True(Shown(Review));
+		Assert.Equal(LocalTable.text("UI_REVIEW_TITLE"), Text(Review + "/m_titleLabel"));
+
+		Tap(Review + "/OkBtn");
+		Assert.False(Shown(Review));
+		Assert.True(Save.reviewOk);
+
+		for (int level = 6; level <= 8; level++)
+			Tap(Ship + level + "/ShipBuyGoldBtn");
+		Assert.Equal(8, Save.shipLevel);
+		Assert.False(Shown(Review));
+	}
+
+	[Fact]
 	public void CameraShaderRunsFromItsFirstFrameAndChangesShaderAfterSixSeconds()
 	{
 		CameraShader shader = m_host.Find("Game/Camera").GetComponent<CameraShader>();
