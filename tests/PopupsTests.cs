@@ -191,7 +191,7 @@ public class PopupsTests : IDisposable
 		Assert.True(m_host.Session.Ended);
 
 		m_host.Start();
-		Assert.True(Save.gold >= gold);
+		Assert.Equal(gold, Save.gold);
 	}
 
 	[Fact]
