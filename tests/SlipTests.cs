@@ -3,6 +3,7 @@
 // cloud load keeps records past the int range.
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 public class SlipTests
@@ -44,6 +45,28 @@ public class SlipTests
 			Singleton<QuestManager>.instance.addDolphinCount();
 
 		Assert.Contains(AchievementsTable.googleID(16), GooglePlayManager.Instance.unlockedAchievements);
+	}
+
+	static double Sailed(TestHost host, float seconds)
+	{
+		MapUI map = Object.FindObjectOfType<MapUI>();
+		double start = map.distance + map.distanceAdd;
+		host.Wait(seconds);
+		return map.distance + map.distanceAdd - start;
+	}
+
+	[Fact]
+	public void ShipBoughtWithGoldSailsTheMapAtItsOwnSpeed()
+	{
+		using TestHost host = new TestHost().Veteran();
+		host.Tap("Game/UI/Debug/AddGoldTest");
+		host.Tap("Game/UI/Debug/AddMatTest");
+		host.Tap("Game/UI/Menu/Btn_Ship");
+
+		host.Tap("Game/UI/Pages/ShipPage/m_uiScrollView/m_scrollViewGrid/2/ShipBuyGoldBtn");
+
+		Assert.Equal(2, host.Save.useShipLevel);
+		Assert.Equal(ShipTable.shipSpeed(2) * 36 / 3600.0, Sailed(host, 36), 2);
 	}
 
 	[Fact]
