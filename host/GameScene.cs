@@ -136,11 +136,11 @@ public partial class GameScene
 		popupManager = Child<PopupManager>(root, "PopupManager");
 		Child<MonsterEvent>(root, "MonsterEvent");
 
-		// Switched on by RebirthPopup when it starts the effect.
+		// The effect is switched on by RebirthPopup when it starts it; the shader runs from the start.
 		GameObject camera = Child(root, "Camera");
 		cameraEffect = camera.AddComponent<CameraEffect>();
 		cameraEffect.enabled = false;
-		camera.AddComponent<CameraShader>().enabled = false;
+		camera.AddComponent<CameraShader>();
 
 		// One blank atlas for every sprite; PopupMenu cuts the save cover out of its texture.
 		atlas = Prefab(prefabs, "Atlas").AddComponent<UIAtlas>();

@@ -18,15 +18,10 @@ public class GamePause : MonoBehaviour
 			NGUITools.SetActive(gameObject, true);
 	}
 
-	/// <summary>
-	/// Also clears GameManager's pause request, so the next return to the foreground pauses only
-	/// after the game has been in the background again.
-	/// </summary>
 	public void Play()
 	{
 		SoundManager.PlayButtonClickSound();
 		Time.timeScale = 1f;
-		Singleton<GameManager>.instance.m_gamePauseOn = false;
 
 		if (gameObject.activeSelf)
 			NGUITools.SetActive(gameObject, false);

@@ -244,8 +244,6 @@ public class PopupsTests : IDisposable
 	public void CameraShaderRunsFromItsFirstFrameAndChangesShaderAfterSixSeconds()
 	{
 		CameraShader shader = m_host.Find("Game/Camera").GetComponent<CameraShader>();
-		shader.enabled = true;
-		m_host.Wait(0.1f);
 		Material material = (Material)SceneTools.Get(shader, "cameraShaderMaterial");
 		string first = material.shader.name;
 		m_host.Wait(6);
