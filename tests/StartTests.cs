@@ -9,6 +9,8 @@ public class StartTests
 	[Fact]
 	public void NewPlayerReachesTheMainScreenWithTheStarterFishAndTheSaveComesBack()
 	{
+		// TestHost waits for the Game scene's loading overlay to go, which GameManager does only
+		// after Init, which runs only once the table loader has called onLoadEnd.
 		using TestHost host = new TestHost();
 		Assert.Contains("x10", host.Text("Game/UI/Pages/FishsalePage/m_scrollViewGrid/#0/m_nameLabel"));
 		Assert.Empty(Engine.Exceptions);

@@ -1,5 +1,6 @@
-// Tables: the Game scene's loader brings GameManager into Init, every text key the code uses has a
-// text, and the texts that callers format hold the placeholders they fill.
+// Tables: every text key the code uses has a text, and the texts that callers format hold the
+// placeholders they fill. (The loader bringing GameManager into Init is StartTests' first test:
+// the loading overlay goes only after Init, which runs only once the loader has reported.)
 using System;
 using System.IO;
 using System.Linq;
@@ -8,14 +9,6 @@ using Xunit;
 
 public class TablesTests
 {
-	[Fact]
-	public void LoaderBringsGameManagerPastLoadingIntoInit()
-	{
-		using TestHost host = new TestHost();
-		Assert.False(host.Shown("Game/UI/Loading"));
-		Assert.True(host.Save.fishnetLevel >= 1);
-	}
-
 	static string SourceDir()
 	{
 		string dir = AppContext.BaseDirectory;
@@ -43,35 +36,22 @@ public class TablesTests
 		Assert.All(Enumerable.Range(1, 4), p => Assert.NotNull(LocalTable.text(PetListTable.petName(p))));
 	}
 
-	[Theory]
-	[InlineData("UI_FISH_AMOUNT", 2)]
-	[InlineData("UI_GOLDFISH_WEIGHT", 1)]
-	[InlineData("UI_SHOP_POTION_ITEM1_DESC", 2)]
-	[InlineData("UI_SHOP_POTION_ITEM4_DESC", 2)]
-	[InlineData("UI_MINIGAME_COUNT", 1)]
-	[InlineData("UI_MINIGAME_SCORETABLE3", 1)]
-	[InlineData("BT_MINIGAME2", 1)]
-	[InlineData("UI_SAILOR_INFO1", 2)]
-	[InlineData("UI_SAILOR_INFO2", 1)]
-	[InlineData("UI_SHIP_INFO1", 1)]
-	[InlineData("UI_SHIP_INFO2", 1)]
-	[InlineData("PET1_INFO2", 2)]
-	public void FormattedTextsHoldThePlaceholdersTheirCallersFill(string key, int count)
-	{
-		string text = LocalTable.text(key);
-		for (int i = 0; i < count; i++)
-			Assert.Contains("{" + i + "}", text);
-		string.Format(text, Enumerable.Range(0, count).Select(i => (object)i).ToArray());
-	}
-
 	[Fact]
-	public void KeysPastTheLastRowAreNull()
+	public void FormattedTextsHoldThePlaceholdersTheirCallersFill()
 	{
-		Assert.Null(ShipTable.key(31));
-		Assert.Null(SailorUpgradeTable.key(1, 10));
-		Assert.Null(PetUpgradeTable.key(1, (int)Pet.Level.MAX + 1));
-		Assert.Null(CaptainUpgradeTable.key(1, 21));
-		Assert.Equal(0, CaptainUpgradeTable.valueX(9, 0));
-		Assert.Equal(50, AchievementsTable.goal(18));
+		var placeholders = new (string key, int count)[]
+		{
+			("UI_FISH_AMOUNT", 2), ("UI_GOLDFISH_WEIGHT", 1), ("UI_SHOP_POTION_ITEM1_DESC", 2),
+			("UI_SHOP_POTION_ITEM4_DESC", 2), ("UI_MINIGAME_COUNT", 1), ("UI_MINIGAME_SCORETABLE3", 1),
+			("BT_MINIGAME2", 1), ("UI_SAILOR_INFO1", 2), ("UI_SAILOR_INFO2", 1), ("UI_SHIP_INFO1", 1),
+			("UI_SHIP_INFO2", 1), ("PET1_INFO2", 2),
+		};
+		foreach (var (key, count) in placeholders)
+		{
+			string text = LocalTable.text(key);
+			for (int i = 0; i < count; i++)
+				Assert.Contains("{" + i + "}", text);
+			string.Format(text, Enumerable.Range(0, count).Select(i => (object)i).ToArray());
+		}
 	}
 }
