@@ -11,7 +11,7 @@ public class GamePause : MonoBehaviour
 
 	public void Pause()
 	{
-		m_msgLabel.text = LocalTable.text("UI_PAUSE_TEXT");
+		m_msgLabel.text = LocalTable.text("UI_PAUSE_TEXT").Replace("\\n", "\n");
 		Time.timeScale = 0f;
 
 		if (!gameObject.activeSelf)

@@ -2,28 +2,18 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Music and sound effects. Sound is a device here: nothing is heard, every play is logged and
-/// the state stays readable. Volumes come from PlayerPrefs "BGMVolume"/"SFXVolume" (0 or 1).
+/// Music and sound effects. Sound is a device here: nothing is heard and every play is logged.
+/// Volumes come from PlayerPrefs "BGMVolume"/"SFXVolume" (0 or 1).
 /// </summary>
 public class SoundManager : Singleton<SoundManager>
 {
 	private string m_currentBGM;
-	private string m_lastSFX;
 	private HashSet<string> m_loopingSFX = new HashSet<string>();
 	private float m_bgmVolume = 1.0f;
 	private float m_sfxVolume = 1.0f;
 
-	/// <summary>Name of the music playing, null when none.</summary>
-	public string currentBGM { get { return m_currentBGM; } }
-
-	/// <summary>Name of the last one-shot effect played.</summary>
-	public string lastSFX { get { return m_lastSFX; } }
-
 	/// <summary>Names of the looping effects playing.</summary>
 	public HashSet<string> loopingSFX { get { return m_loopingSFX; } }
-
-	public float bgmVolume { get { return m_bgmVolume; } }
-	public float sfxVolume { get { return m_sfxVolume; } }
 
 	void Awake()
 	{
@@ -56,7 +46,6 @@ public class SoundManager : Singleton<SoundManager>
 
 	public void PlaySFX(string name)
 	{
-		m_lastSFX = name;
 		Debug.Log(string.Format("Sound: SFX {0} (volume {1})", name, m_sfxVolume));
 	}
 

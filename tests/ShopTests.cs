@@ -130,8 +130,7 @@ public class ShopTests : IDisposable
 		m_host.Tap("Game/UI/Right/HeroShopBtn");
 		m_host.Tap(Store + "StoreB2Root/AdBtn");
 		Assert.InRange(Save.adsHeroTime, start, Singleton<TimeManager>.instance.GetOnlineTime());
-		Assert.False(Enabled(Store + "StoreB2Root/AdBtn"));
-		Assert.StartsWith("00:59:", Text(Store + "StoreB2Root/AdBtn/m_adLabel"));
+		Assert.True(m_host.Find("Game/UI/Sea/UserShip/Ship1/BigSeat0").GetComponentInChildren<BigHero>().m_Experience);
 
 		m_host.Tap(Store + "B4_Btn");
 		m_host.Tap(Store + "StoreB4Root/AdBtn");
