@@ -13,7 +13,6 @@ public class StartTests
 		// after Init, which runs only once the table loader has called onLoadEnd.
 		using TestHost host = new TestHost();
 		Assert.Contains("x10", host.Text("Game/UI/Pages/FishsalePage/m_scrollViewGrid/#0/m_nameLabel"));
-		Assert.Empty(Engine.Exceptions);
 
 		host.Save.gold = 1234;
 		host.Save.diamond = 56;

@@ -55,9 +55,14 @@ public sealed class TestHost : IDisposable
 	public string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
 	public string Screen(string path = null) { return string.Join("\n", Session.Screen(path)); }
 
+	/// <summary>Ends the run; an exception the game threw on the way (Unity would only log it)
+	/// fails the test.</summary>
 	public void Dispose()
 	{
+		Exception thrown = Engine.Exceptions.Count > 0 ? Engine.Exceptions[0] : null;
 		Engine.Reset();
 		try { Directory.Delete(DataDir, true); } catch (IOException) { }
+		if (thrown != null)
+			throw new InvalidOperationException("the game threw during the test", thrown);
 	}
 }
