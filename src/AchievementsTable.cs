@@ -5,22 +5,14 @@
 /// </summary>
 public static class AchievementsTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("AchievementsTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("AchievementsTable", "idx");
-		return m_data != null;
+		return TableData.Reload("AchievementsTable", "idx") != null;
 	}
 
 	public static long goal(int idx)

@@ -6,22 +6,14 @@
 /// </summary>
 public static class CaptainUpgradeTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("CaptainUpgradeTable", "idx", "level"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("CaptainUpgradeTable", "idx", "level");
-		return m_data != null;
+		return TableData.Reload("CaptainUpgradeTable", "idx", "level") != null;
 	}
 
 	public static string key(int abilityIdx, int level)

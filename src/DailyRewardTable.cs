@@ -4,22 +4,14 @@
 /// </summary>
 public static class DailyRewardTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("DailyRewardTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("DailyRewardTable", "idx");
-		return m_data != null;
+		return TableData.Reload("DailyRewardTable", "idx") != null;
 	}
 
 	public static string key(int day)

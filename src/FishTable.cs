@@ -6,22 +6,14 @@ using System.Collections;
 /// </summary>
 public static class FishTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("FishTable", "key"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("FishTable", "key");
-		return m_data != null;
+		return TableData.Reload("FishTable", "key") != null;
 	}
 
 	/// <summary>

@@ -4,22 +4,14 @@
 /// </summary>
 public static class GoldIncreaseTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("GoldIncreaseTable", "level"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("GoldIncreaseTable", "level");
-		return m_data != null;
+		return TableData.Reload("GoldIncreaseTable", "level") != null;
 	}
 
 	public static float increase(int level)

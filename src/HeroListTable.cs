@@ -3,22 +3,14 @@
 /// </summary>
 public static class HeroListTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("HeroListTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("HeroListTable", "idx");
-		return m_data != null;
+		return TableData.Reload("HeroListTable", "idx") != null;
 	}
 
 	public static int buyDiamond(int heroIdx)

@@ -6,22 +6,14 @@
 /// </summary>
 public static class ItemUpgradeTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("ItemUpgradeTable", "idx", "level"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("ItemUpgradeTable", "idx", "level");
-		return m_data != null;
+		return TableData.Reload("ItemUpgradeTable", "idx", "level") != null;
 	}
 
 	public static string key(int itemIdx, int level)

@@ -4,22 +4,14 @@
 /// </summary>
 public static class JailTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("JailTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("JailTable", "idx");
-		return m_data != null;
+		return TableData.Reload("JailTable", "idx") != null;
 	}
 
 	public static string key(int cellIdx)

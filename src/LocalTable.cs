@@ -4,22 +4,14 @@
 /// </summary>
 public static class LocalTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("LocalTable", "key"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("LocalTable", "key");
-		return m_data != null;
+		return TableData.Reload("LocalTable", "key") != null;
 	}
 
 	/// <summary>

@@ -5,22 +5,14 @@
 /// </summary>
 public static class MaterialsTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("MaterialsTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("MaterialsTable", "idx");
-		return m_data != null;
+		return TableData.Reload("MaterialsTable", "idx") != null;
 	}
 
 	public static string spriteName(int matIdx)

@@ -6,22 +6,14 @@
 /// </summary>
 public static class MonsterTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("MonsterTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("MonsterTable", "idx");
-		return m_data != null;
+		return TableData.Reload("MonsterTable", "idx") != null;
 	}
 
 	public static string name(int monsterIdx)

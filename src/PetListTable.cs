@@ -3,22 +3,14 @@
 /// </summary>
 public static class PetListTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("PetListTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("PetListTable", "idx");
-		return m_data != null;
+		return TableData.Reload("PetListTable", "idx") != null;
 	}
 
 	public static string petName(int petIdx)

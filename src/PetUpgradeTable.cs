@@ -6,22 +6,14 @@
 /// </summary>
 public static class PetUpgradeTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("PetUpgradeTable", "idx", "level"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("PetUpgradeTable", "idx", "level");
-		return m_data != null;
+		return TableData.Reload("PetUpgradeTable", "idx", "level") != null;
 	}
 
 	public static string key(int petIdx, int level)

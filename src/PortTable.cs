@@ -5,22 +5,14 @@
 /// </summary>
 public static class PortTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("PortTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("PortTable", "idx");
-		return m_data != null;
+		return TableData.Reload("PortTable", "idx") != null;
 	}
 
 	public static string portName(int portIdx)

@@ -3,22 +3,14 @@
 /// </summary>
 public static class SailorTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("SailorTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("SailorTable", "idx");
-		return m_data != null;
+		return TableData.Reload("SailorTable", "idx") != null;
 	}
 
 	public static string nickName(int sailorIdx)

@@ -5,22 +5,14 @@
 /// </summary>
 public static class SailorUpgradeTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("SailorUpgradeTable", "idx", "level"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("SailorUpgradeTable", "idx", "level");
-		return m_data != null;
+		return TableData.Reload("SailorUpgradeTable", "idx", "level") != null;
 	}
 
 	public static string key(int sailorIdx, int level)

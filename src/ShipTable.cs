@@ -6,22 +6,14 @@
 /// </summary>
 public static class ShipTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("ShipTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("ShipTable", "idx");
-		return m_data != null;
+		return TableData.Reload("ShipTable", "idx") != null;
 	}
 
 	public static string key(int shipLevel)

@@ -4,22 +4,14 @@
 /// </summary>
 public static class StockGoldTable
 {
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("StockGoldTable", "idx"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("StockGoldTable", "idx");
-		return m_data != null;
+		return TableData.Reload("StockGoldTable", "idx") != null;
 	}
 
 	public static int buyDiamond(int stockIdx)

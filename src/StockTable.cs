@@ -39,22 +39,14 @@ public static class StockTable
 		P_DIA_P_DEMON,
 	}
 
-	private static TableData m_data;
-
 	private static TableData data
 	{
-		get
-		{
-			if (m_data == null)
-				Load();
-			return m_data;
-		}
+		get { return TableData.Get("StockTable", "key"); }
 	}
 
 	public static bool Load()
 	{
-		m_data = TableData.Load("StockTable", "key");
-		return m_data != null;
+		return TableData.Reload("StockTable", "key") != null;
 	}
 
 	/// <summary>

@@ -16,10 +16,30 @@ public class TableData
 	private List<string[]> m_rows = new List<string[]>();
 	private Dictionary<string, string[]> m_rowByKey = new Dictionary<string, string[]>();
 
+	private static Dictionary<string, TableData> s_tables = new Dictionary<string, TableData>();
+
 	/// <summary>
-	/// Null when the file is missing.
+	/// The table as last loaded, loaded on first use; null when the file is missing.
 	/// </summary>
-	public static TableData Load(string name, params string[] keyColumns)
+	public static TableData Get(string name, params string[] keyColumns)
+	{
+		TableData table;
+		if (!s_tables.TryGetValue(name, out table) || table == null)
+			table = Reload(name, keyColumns);
+		return table;
+	}
+
+	/// <summary>
+	/// Reads the file again; null when it is missing.
+	/// </summary>
+	public static TableData Reload(string name, params string[] keyColumns)
+	{
+		TableData table = Load(name, keyColumns);
+		s_tables[name] = table;
+		return table;
+	}
+
+	private static TableData Load(string name, params string[] keyColumns)
 	{
 		TextAsset asset = Resources.Load<TextAsset>("Tables/" + name);
 		if (asset == null)
