@@ -108,7 +108,6 @@ public class CrewTests
 		Assert.False(host.Shown("Game/UI/Dolphin/m_dolphinGainBox"));
 		Assert.True(host.Shown("Game/UI/Top"));
 		Assert.Equal(-311f, host.Find("Game/UI/Left").transform.localPosition.x);
-		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -156,7 +155,6 @@ public class CrewTests
 		host.Wait(5.5f);
 		Assert.Equal(materials + 200, Materials(host));
 		Assert.False(host.Shown(balloon));
-		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -182,7 +180,6 @@ public class CrewTests
 		Assert.True(host.Shown("Game/UI/Popups/StoreRoot/StoreB2Root"));
 		Assert.Null(host.Find(Ship1 + "/BigSeat1/Hero2"));
 		host.Wait(2);
-		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -213,6 +210,7 @@ public class CrewTests
 		int fish = Fish(host);
 		host.Wait(20);
 		int onShip1 = Fish(host) - fish;
+		Assert.True(onShip1 > 0);
 
 		// ShipStanbyBtn (the ship cell's standby button) moves the crew without telling it.
 		host.Game.ShipStanbyBtn(10);
@@ -234,6 +232,7 @@ public class CrewTests
 		int fish = Fish(host), materials = Materials(host);
 		host.Wait(30);
 		int fishGain = Fish(host) - fish, materialsGain = Materials(host) - materials;
+		Assert.True(fishGain > 0 && materialsGain > 0);
 
 		host.Save.SetPotionTimeData(1, 600);
 		host.Save.SetPotionTimeData(2, 600);

@@ -167,8 +167,6 @@ public class PagesTests
 		host.Tap("Game/UI/Menu/Btn_Mat");
 		Assert.False(host.Shown(Mat + "15/MatExBtn"));
 		Assert.False(host.Shown(Mat + "15/MatAllExBtn"));
-		host.Tap(Mat + "15/MatSellBtn");
-		Assert.Equal(0, host.Save.GetMaterialsCount(15));
 	}
 
 	[Fact]

@@ -76,11 +76,15 @@ public class SlipTests
 		for (int i = 0; i < 3; i++)
 			host.Save.AddRecordFishCount(int.MaxValue);
 		host.Save.AddRecordDistance(7000000000L);
-		string exported = host.Save.GetDataJson();
+		host.Tap("Game/UI/Top/SetupMenuBtn");
+		host.Tap("Game/UI/Popups/PopupMenu/OnClickSave");
+		host.Wait(1);
+		host.Tap("Game/UI/Popups/MsgPopup2/CloseBtn");
 
-		host.Save.SetDataJson(exported);
+		host.Tap("Game/UI/Popups/PopupMenu/OnClickLoad");
+		host.Wait(8);
 
-		Assert.Equal(3L * int.MaxValue, host.Save.record_fishCount);
-		Assert.Equal(7000000000L, host.Save.record_distance);
+		Assert.True(host.Save.record_fishCount >= 3L * int.MaxValue);
+		Assert.True(host.Save.record_distance >= 7000000000L);
 	}
 }

@@ -105,12 +105,16 @@ public class VoyageTests : IDisposable
 		m_host.Wait(3.5f);
 	}
 
+	/// <summary>A seed whose first Random.Range(1, 9) is the segment (the spinner draws one).</summary>
 	static int SeedFor(int segment)
 	{
 		int seed = 0;
-		while (new System.Random(seed).Next(1, 9) != segment)
-			seed++;
-		return seed;
+		for (;; seed++)
+		{
+			UnityEngine.Random.InitState(seed);
+			if (UnityEngine.Random.Range(1, 9) == segment)
+				return seed;
+		}
 	}
 
 	[Fact]
