@@ -50,8 +50,6 @@ namespace UnityEngine
 	{
 		private readonly Color[] m_pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			this.width = width;
@@ -71,8 +69,6 @@ namespace UnityEngine
 			if (x >= 0 && y >= 0 && x < width && y < height)
 				m_pixels[y * width + x] = color;
 		}
-
-		public void Apply() { }
 	}
 
 	public class RenderTexture : Texture
@@ -140,7 +136,7 @@ namespace UnityEngine
 
 		public string defaultState;
 		public float speed = 1f;
-		public string currentState { get; private set; }
+		private string currentState;
 
 		public void AddState(string name, float length, params string[] endEvents)
 		{

@@ -29,15 +29,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static Object CloneAsset(Object original)
-		{
-			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			Object copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-			map[original] = copy;
-			CopyFields(original, copy, map);
-			return copy;
-		}
-
 		private static GameObject CopyObjects(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
 			GameObject dst = new GameObject(src.name);

@@ -23,7 +23,6 @@ namespace UnityEngine
 		private static float s_fixedAccumulator;
 
 		public static float FrameTime = 1f / 30f;
-		public static Action<string> LogSink;
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static bool QuitRequested { get; internal set; }
 		public static string loadedScene { get; private set; }
@@ -85,8 +84,6 @@ namespace UnityEngine
 			try
 			{
 				Time.frameCount++;
-				Time.unscaledDeltaTime = FrameTime;
-				Time.realtimeSinceStartup += FrameTime;
 				float scaled = FrameTime * Time.timeScale;
 				Time.time += scaled;
 				Time.deltaTime = scaled;
@@ -114,13 +111,11 @@ namespace UnityEngine
 					s_fixedAccumulator -= Time.fixedDeltaTime;
 					Time.deltaTime = Time.fixedDeltaTime;
 					SendAll("FixedUpdate");
-					Time.fixedTime += Time.fixedDeltaTime;
 				}
 				Time.deltaTime = scaled;
 
 				SendAll("Update");
 				RunCoroutines(false);
-				SendAll("LateUpdate");
 				foreach (Behaviour b in s_behaviours.ToArray())
 				{
 					if (b.m_started && Runs(b) && FindMethod(b.GetType(), "OnRenderImage", new[] { typeof(RenderTexture), typeof(RenderTexture) }) != null)
@@ -222,12 +217,10 @@ namespace UnityEngine
 			go.m_prefab = true;
 		}
 
+		/// <summary>Application.LoadLevel: the scene loads at the end of the frame.</summary>
 		internal static void RequestScene(string name)
 		{
-			if (s_inFrame)
-				s_pendingScene = name;
-			else
-				LoadScene(name);
+			s_pendingScene = name;
 		}
 
 		// ---- registry and messages ----
@@ -444,11 +437,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string name, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour owner, string name)
 		{
 			foreach (Coroutine co in s_coroutines)
 			{
-				if (co.m_owner == owner && (name == null || co.m_name == name) && (routine == null || co.m_routine == routine))
+				if (co.m_owner == owner && co.m_name == name)
 					co.m_done = true;
 			}
 		}

@@ -61,11 +61,6 @@ namespace UnityEngine
 			Engine.DestroyDeferred(obj);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -75,21 +70,9 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Instantiate((Object)original);
-		}
-
-		public static Object Instantiate(Object original)
-		{
 			if (original is GameObject go)
-				return Cloner.Clone(go, null);
-			if (original is Component c)
-				return Cloner.Clone(c.gameObject, null).GetComponent(c.GetType());
-			return Cloner.CloneAsset(original);
-		}
-
-		public static GameObject Instantiate(GameObject original, Transform parent)
-		{
-			return Cloner.Clone(original, parent);
+				return (T)(Object)Cloner.Clone(go, null);
+			return (T)(Object)Cloner.Clone(((Component)(Object)original).gameObject, null).GetComponent(original.GetType());
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -104,13 +87,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> list = new List<T>();
-			foreach (Object o in Engine.FindLive(typeof(T)))
-				list.Add((T)o);
-			return list.ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -127,10 +103,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 	}
 
 	public class Behaviour : Component
@@ -150,11 +122,6 @@ namespace UnityEngine
 				m_enabled = value;
 				Engine.Refresh(this);
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; }
 		}
 	}
 
@@ -178,23 +145,7 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName)
 		{
-			Engine.StopCoroutines(this, methodName, null);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, null, routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				routine.m_done = true;
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null, null);
+			Engine.StopCoroutines(this, methodName);
 		}
 
 		public static void print(object message)
@@ -213,15 +164,13 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_transform = new Transform();
 			m_transform.m_gameObject = this;
 			m_components.Add(m_transform);
 			Engine.Register(this);
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		public Transform transform { get { return m_transform; } }
@@ -354,12 +303,6 @@ namespace UnityEngine
 
 		internal Transform() { }
 
-		public Vector3 position
-		{
-			get { return m_parent == null ? localPosition : m_parent.position + localPosition; }
-			set { localPosition = m_parent == null ? value : value - m_parent.position; }
-		}
-
 		public Transform parent
 		{
 			get { return m_parent; }
@@ -378,11 +321,6 @@ namespace UnityEngine
 		}
 
 		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (m_parent == newParent)
 				return;
@@ -411,11 +349,6 @@ namespace UnityEngine
 					return null;
 			}
 			return t;
-		}
-
-		public int GetSiblingIndex()
-		{
-			return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
 		}
 
 		public IEnumerator GetEnumerator()

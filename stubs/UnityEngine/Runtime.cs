@@ -32,23 +32,20 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get; internal set; }
-		public static float fixedTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = fixedTime = realtimeSinceStartup = 0;
+			deltaTime = time = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Home = 278 }
+	public enum KeyCode { None = 0, Escape = 27, Home = 278 }
 
 	public static class Input
 	{
@@ -86,11 +83,10 @@ namespace UnityEngine
 			{
 				s_log?.Dispose();
 				Directory.CreateDirectory(Application.persistentDataPath);
-				s_log = new StreamWriter(path, true, Encoding.UTF8);
+				s_log = new StreamWriter(path, true, Encoding.UTF8) { AutoFlush = true };
 				s_logPath = path;
 			}
 			s_log.WriteLine(line);
-			Engine.LogSink?.Invoke(line);
 		}
 
 		internal static void Flush() { s_log?.Flush(); }
@@ -111,8 +107,6 @@ namespace UnityEngine
 		{
 			return min + (max - min) * (float)(s_random.Next(0, 1 << 24) / (double)((1 << 24) - 1));
 		}
-
-		public static float value { get { return Range(0f, 1f); } }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -122,8 +116,6 @@ namespace UnityEngine
 		Chinese, English, French, German, Italian, Japanese, Korean, Russian, Spanish,
 		ChineseSimplified, ChineseTraditional, Unknown
 	}
-
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
 
 	public static class Application
 	{
@@ -137,9 +129,7 @@ namespace UnityEngine
 
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool isPlaying { get { return true; } }
 
 		public static void LoadLevel(string name) { Engine.RequestScene(name); }
 
@@ -241,7 +231,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class SystemInfo
@@ -258,7 +247,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
 }

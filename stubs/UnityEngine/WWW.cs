@@ -22,18 +22,13 @@ namespace UnityEngine
 		private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 		private readonly Task m_task;
 
-		public WWW(string url) : this(url, null) { }
-
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			m_task = Task.Run(async () =>
 			{
 				try
 				{
-					HttpResponseMessage response = form == null
-						? await s_client.GetAsync(url)
-						: await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields));
+					HttpResponseMessage response = await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields));
 					text = await response.Content.ReadAsStringAsync();
 					if (!response.IsSuccessStatusCode)
 						error = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -46,7 +41,6 @@ namespace UnityEngine
 			});
 		}
 
-		public string url { get; private set; }
 		public string text { get; private set; } = "";
 		public string error { get; private set; }
 		public bool isDone { get { return m_task.IsCompleted; } }
