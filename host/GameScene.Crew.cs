@@ -5,7 +5,6 @@ using static SceneTools;
 
 public partial class GameScene
 {
-	[Part]
 	void BuildCrew()
 	{
 		for (int i = 1; i <= 5; i++)

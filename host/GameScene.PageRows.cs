@@ -11,7 +11,6 @@ using static SceneTools;
 
 public partial class GameScene
 {
-	[Part]
 	void BuildPageRows()
 	{
 		Set(materialsPage, "m_scrollViewGrid", Grid(materialsPage.gameObject).gameObject);

@@ -44,7 +44,6 @@ public partial class GameScene
 	static UIGrid Grid(GameObject parent)
 	{
 		UIGrid grid = Child<UIGrid>(parent, "m_scrollViewGrid");
-		grid.arrangement = UIGrid.Arrangement.Vertical;
 		grid.cellHeight = 100;
 		return grid;
 	}

@@ -8,7 +8,6 @@ using static SceneTools;
 
 public partial class GameScene
 {
-	[Part]
 	void BuildPopupButtons()
 	{
 		Button(reviewPopup.gameObject, "OkBtn", reviewPopup, "OkBtn");

@@ -56,9 +56,9 @@ public partial class GameScene
 			petPrefabs[i] = PetPrefab(i);
 
 		Set(Child<PetCreator>(root, "PetCreator"), "m_PetPrefabList", petPrefabs);
-		SetList(Child<ShipCreator>(root, "ShipCreator"), "m_ShipPrefabList", shipPrefabs);
-		SetList(Child<SailorCreator>(root, "SailorCreator"), "m_SailorPrefabList", sailorPrefabs);
-		SetList(Child<HeroCreator>(root, "HeroCreator"), "m_HeroPrefabList", heroPrefabs);
+		Set(Child<ShipCreator>(root, "ShipCreator"), "m_ShipPrefabList", shipPrefabs);
+		Set(Child<SailorCreator>(root, "SailorCreator"), "m_SailorPrefabList", sailorPrefabs);
+		Set(Child<HeroCreator>(root, "HeroCreator"), "m_HeroPrefabList", heroPrefabs);
 
 		// GameManager.Start adds the docs of the device language (index 1, English, otherwise).
 		string[] languages = { "ko", "en", "jp", "fr", "es", "de", "it", "zh_cn", "zh_tw", "ru" };
@@ -95,14 +95,4 @@ public partial class GameScene
 		return go;
 	}
 
-	/// <summary>A creator's prefab list. ShipCreator, SailorCreator and HeroCreator get their
-	/// list fields with the crew's code; until then the prefabs are built but not handed over.</summary>
-	static void SetList(MonoBehaviour creator, string field, GameObject[] list)
-	{
-		FieldInfo f = creator.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		if (f != null)
-			f.SetValue(creator, list);
-		else
-			Debug.LogWarning(creator.GetType().Name + " has no field " + field + " for its prefabs");
-	}
 }

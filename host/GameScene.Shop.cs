@@ -12,7 +12,6 @@ using static SceneTools;
 
 public partial class GameScene
 {
-	[Part]
 	void BuildShop()
 	{
 		ShopPage<StoreB1Cell>("m_storeB1Root", "m_packageCellPrefab");

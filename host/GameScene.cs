@@ -1,7 +1,7 @@
 // The "Game" scene: every object the scene holds, the serialized fields it sets, prefabs, button
 // bindings and animator states. A partial class: each part of the scene is in its own file
-// (GameScene.<Part>.cs); a part added later marks its method [Part] and is run after the parts
-// here, before the generic filler (SceneTools.Fill) gives still-empty widget fields a child.
+// (GameScene.<Part>.cs), built in BuildAll before the generic filler (SceneTools.Fill) gives
+// still-empty widget fields a child.
 //
 // Tap paths (tap PATH):
 //   Game/UI/Menu/Btn_Captain, Btn_Ship, Btn_Fman, Btn_Gear, Btn_Fishsale, Btn_Mat   GameManager.MainMenuBtn(itself)
@@ -53,12 +53,6 @@ using static SceneTools;
 
 public partial class GameScene
 {
-	/// <summary>Marks a method of a part file that builds its part of the scene.</summary>
-	[AttributeUsage(AttributeTargets.Method)]
-	public class PartAttribute : Attribute
-	{
-	}
-
 	/// <summary>Sizes of the arrays the filler creates, from what the code indexes.</summary>
 	public readonly Dictionary<string, int> arraySizes = new Dictionary<string, int>
 	{
@@ -102,12 +96,10 @@ public partial class GameScene
 		BuildPopups();
 		BuildVoyage();
 		WireManagers();
-
-		foreach (MethodInfo part in GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-		{
-			if (part.GetCustomAttribute<PartAttribute>() != null)
-				part.Invoke(this, null);
-		}
+		BuildCrew();
+		BuildPageRows();
+		BuildShop();
+		BuildPopupButtons();
 
 		List<GameObject> all = new List<GameObject> { root };
 		all.AddRange(prefabs);

@@ -166,7 +166,7 @@ public class HostSession
 	{
 		List<string> output = new List<string>();
 		string[] words = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
-		if (words.Length == 0 || words[0].StartsWith("#"))
+		if (words.Length == 0)
 			return output;
 		string arg = words.Length > 1 ? words[1].Trim() : null;
 		try

@@ -53,7 +53,6 @@ public class EventDelegate
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
 	[SerializeField] Parameter[] mParameters = new Parameter[0];
-	Action mAction;
 
 	public EventDelegate(MonoBehaviour target, string methodName)
 	{
@@ -69,21 +68,6 @@ public class EventDelegate
 		}
 	}
 
-	public EventDelegate(Action call)
-	{
-		mAction = call;
-	}
-
-	public MonoBehaviour target
-	{
-		get { return mTarget; }
-	}
-
-	public string methodName
-	{
-		get { return mMethodName; }
-	}
-
 	public Parameter[] parameters
 	{
 		get { return mParameters; }
@@ -93,11 +77,6 @@ public class EventDelegate
 	/// has been destroyed).</summary>
 	public bool Execute()
 	{
-		if (mAction != null)
-		{
-			mAction();
-			return true;
-		}
 		MethodInfo method = mTarget != null ? FindMethod() : null;
 		if (method == null)
 		{
@@ -147,10 +126,6 @@ public class EventDelegate
 
 	bool SameCall(EventDelegate other)
 	{
-		if (mAction != null || other.mAction != null)
-		{
-			return Equals(mAction, other.mAction);
-		}
 		return mTarget == other.mTarget && mMethodName == other.mMethodName;
 	}
 

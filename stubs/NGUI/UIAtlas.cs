@@ -16,7 +16,6 @@ public class UIAtlas : MonoBehaviour
 	public List<UISpriteData> spriteList
 	{
 		get { return mSprites; }
-		set { mSprites = value; }
 	}
 
 	public UISpriteData GetSprite(string name)

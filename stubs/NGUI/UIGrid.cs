@@ -1,12 +1,8 @@
-// Stands in for NGUI's UIGrid: lays its active children out in one row or column, cell by cell.
+// Stands in for NGUI's UIGrid: lays its active children out in one column, cell by cell.
 using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool repositionNow;
 
@@ -24,9 +20,9 @@ public class UIGrid : UIWidgetContainer
 		}
 	}
 
-	/// <summary>Places the active children in order: rightwards by cellWidth (Horizontal) or
-	/// downwards by cellHeight (Vertical), starting at the grid's origin.</summary>
-	public void Reposition()
+	/// <summary>Places the active children in order downwards by cellHeight from the grid's
+	/// origin.</summary>
+	void Reposition()
 	{
 		int index = 0;
 		foreach (Transform child in transform)
@@ -36,9 +32,7 @@ public class UIGrid : UIWidgetContainer
 				continue;
 			}
 			float z = child.localPosition.z;
-			child.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(index * cellWidth, 0f, z)
-				: new Vector3(0f, -index * cellHeight, z);
+			child.localPosition = new Vector3(0f, -index * cellHeight, z);
 			index++;
 		}
 	}
