@@ -80,6 +80,8 @@ public class MiniGame : MonoBehaviour {
         }
 
         m_adFinish = false;
+        // A spin stopped by ResultPopupOpen never reaches SpinResult, which clears this.
+        isRotating = false;
 
         m_nScore = 0;
         // Two free spins and one ad spin per session, reset on every open.

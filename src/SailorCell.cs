@@ -139,6 +139,17 @@ public class SailorCell : MonoBehaviour
 	/// </summary>
 	public void UpdateCell(int sailorLevel)
 	{
+		// The hire row (level 0) has no sailor yet and keeps its name; only its price follows the
+		// gold captain's discount.
+		if (sailorLevel == 0)
+		{
+			int x = CaptainUpgradeTable.valueX(CaptainIndex.GOLD, m_gameManager.userSaveData.GetCaptainLevel(CaptainIndex.GOLD));
+			m_needGold = SailorUpgradeTable.upgradGold(sailorIdx, 1) - (long)((SailorUpgradeTable.upgradGold(sailorIdx, 1) / 100f) * x);
+			m_buyGoldLabel.text = string.Format("{0:##,#}", m_needGold);
+			CellIconUpdate();
+			return;
+		}
+
 		if (m_sailorLevel != sailorLevel)
 		{
 			m_sailorLevel = sailorLevel;

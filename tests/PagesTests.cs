@@ -135,6 +135,33 @@ public class PagesTests
 		Assert.Equal("LV.2", host.Text("Game/UI/Menu/Btn_Captain/m_CaptainLabel"));
 	}
 
+	// Gold the tap on the row's gold button charges; the row showed that price.
+	static void ChargesWhatItShows(TestHost host, string row)
+	{
+		long gold = host.Save.gold;
+		string shown = host.Text(row + "SailorBuyGoldBtn/m_buyGoldLabel");
+		host.Tap(row + "SailorBuyGoldBtn");
+		Assert.Equal((gold - host.Save.gold).ToString("##,#"), shown);
+	}
+
+	[Fact]
+	public void GoldSavingsDiscountsEveryCrewRowIncludingTheHireRow()
+	{
+		using TestHost host = Play(d => { d.gold = 1000000; d.sailorCount = 1; d.SetSailorLevel(1, 1); });
+		host.Tap("Game/UI/Menu/Btn_Fman");
+		host.Tap("Game/UI/Debug/AddJemTest");
+		host.Tap("Game/UI/Menu/Btn_Captain");
+		host.Tap(Captain + "9/CaptainUpgradeBtn");
+		Assert.Equal(1, host.Save.GetCaptainLevel(9));
+
+		host.Tap("Game/UI/Menu/Btn_Fman");
+		Assert.Equal((SailorUpgradeTable.upgradGold(2, 1) * 98 / 100).ToString("##,#"), host.Text(Crew + "0/SailorBuyGoldBtn/m_buyGoldLabel"));
+		Assert.Equal(LocalTable.text(SailorTable.nickName(2)), host.Text(Crew + "0/m_nameLabel"));
+		ChargesWhatItShows(host, Crew + "1/");
+		ChargesWhatItShows(host, Crew + "0/");
+		Assert.Equal(2, host.Save.sailorCount);
+	}
+
 	[Fact]
 	public void BuyingShipsWithGoldAndDiamondsThenSwitchingBack()
 	{

@@ -150,18 +150,27 @@ public class VoyageTests : IDisposable
 	}
 
 	[Fact]
-	public void RouletteStoppedBelow10000PaysNothing()
+	public void RouletteStoppedMidSpinPaysNothingAndTheNextRouletteSpins()
 	{
-		ArriveAtPort2();
+		Relaunch(s => { Away(s, 200); s.ticket = 1; });
+		m_host.Wait(2.5f);
 		Tap(Popups + "PortInCenter/MiniGameBtn");
 		Spin("SpinBtn", SeedFor(4));
 		Spin("SpinBtn", SeedFor(6));
 		long gold = Save.gold;
 		int diamonds = Save.diamond, pearls = Save.blackPearl;
 
+		// Stopped while the ad spin turns to a 15000 segment: 5500 stays below every tier.
+		UnityEngine.Random.InitState(SeedFor(7));
+		Tap(Popups + "MiniGame/AdSpinBtn");
 		Tap(Popups + "MiniGame/ResultPopupOpen");
+		m_host.Wait(3.5f);
 		Assert.False(Shown(Popups + "MiniGame"));
 		Assert.Equal((gold, diamonds, pearls), (Save.gold, Save.diamond, Save.blackPearl));
+
+		Tap(Popups + "PortInCenter/MiniGameBtn");
+		Spin("SpinBtn", SeedFor(1));
+		Assert.Equal("10000", Text(Popups + "MiniGame/m_ScoreLabel"));
 	}
 
 	[Fact]
