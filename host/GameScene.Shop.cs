@@ -14,7 +14,9 @@ public partial class GameScene
 {
 	void BuildShop()
 	{
-		ShopPage<StoreB1Cell>("m_storeB1Root", "m_packageCellPrefab");
+		MonoBehaviour b1 = ShopPage<StoreB1Cell>("m_storeB1Root", "m_packageCellPrefab");
+		GameObject sale = Button(b1.gameObject, "BuyPackage", gameManager, "BuyPackage");
+		Label(sale, "m_saleLabel", LocalTable.text(StockTable.key((int)StockTable.Key.P_DIA_HP_LEVEL)));
 		MonoBehaviour b2 = ShopPage<StoreB2Cell>("m_storeB2Root", "m_heroCellPrefab");
 		MonoBehaviour b3 = ShopPage<StoreB3Cell>("m_storeB3Root", "m_petCellPrefab");
 		// The price (and the pet's buy or upgrade word) is on the button, which goes once the hero

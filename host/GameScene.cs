@@ -9,7 +9,9 @@
 //   Game/UI/Map/WorldMapOpenBtn                                                     GameManager
 //   Game/UI/Left/QuestBtn, GoldFishBtn, FishEventHelp                               QuestManager
 //   Game/UI/Left/AchieveBtn, DailyBtn, PotionBtn                                    GameManager
-//   Game/UI/Right/ShopBtn, HeroShopBtn, PetShopBtn, JailBtn, BuyPackage             GameManager
+//   Game/UI/Right/ShopBtn, HeroShopBtn, PetShopBtn, JailBtn                         GameManager
+//   Game/UI/Right/BuyPackage (the sale button, while its countdown runs)            GameManager.ShopBtn
+//   Game/UI/Popups/StoreRoot/StoreB1Root/BuyPackage (the sale package)              GameManager.BuyPackage
 //   Game/UI/Right/FullAdsBtn, AddFishBtn                                            QuestManager
 //   Game/UI/MonsterEventBtn                                                         GameManager (while a monster is signalled)
 //   Game/UI/GamePotion/Potion1Btn .. Potion4Btn                                     GamePotion (while the potion is active)
@@ -197,7 +199,7 @@ public partial class GameScene
 		Button(right, "FullAdsBtn", questManager, "FullAdsBtn");
 		fishBtnObj = Button(right, "AddFishBtn", questManager, "AddFishBtn");
 		Label(fishBtnObj, "m_fishBtnLabel", "");
-		saleBtnObj = Button(right, "BuyPackage", gameManager, "BuyPackage");
+		saleBtnObj = Button(right, "BuyPackage", gameManager, "ShopBtn");
 		Label(saleBtnObj, "m_saleBtnLabel", "");
 		Hide(fishBtnObj, saleBtnObj);
 

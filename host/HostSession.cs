@@ -33,6 +33,8 @@ public class HostSession
 		Application.internetReachability = options.Offline
 			? NetworkReachability.NotReachable
 			: NetworkReachability.ReachableViaLocalAreaNetwork;
+		// The game's receipt server is the stand-in on this machine.
+		WWW.redirects[ReceiptServer.Address] = ReceiptServer.Start();
 
 		Engine.RegisterScene("Loading", LoadingScene.Build);
 		Engine.RegisterScene("Game", GameScene.Build);

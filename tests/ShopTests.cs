@@ -90,6 +90,32 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void PaidSalePackageIsValidatedByTheReceiptServerAndGivesEveryHeroAndPet()
+	{
+		AndroidInAppPurchaseManager.testPays = true;
+		try
+		{
+			m_host.Wait(1.5f);
+			m_host.Tap("Game/UI/Right/BuyPackage");
+			Assert.True(Active(Store + "StoreB1Root"));
+			int diamonds = Save.diamond;
+			m_host.Tap(Store + "StoreB1Root/BuyPackage");
+			m_host.Wait(0.2f);
+
+			Assert.False(Active("Game/UI/GameLoading"));
+			Assert.Equal(diamonds + StockTable.diaAmount(StockTable.key(17)), Save.diamond);
+			for (int hero = 1; hero <= 5; hero++)
+				Assert.True(Save.GetHeroData(hero));
+			for (int pet = 1; pet <= 4; pet++)
+				Assert.Equal(1, Save.GetPetLevel(pet));
+		}
+		finally
+		{
+			AndroidInAppPurchaseManager.testPays = false;
+		}
+	}
+
+	[Fact]
 	public void RestorePurchasesShowsTheRecovery()
 	{
 		m_host.Tap("Game/UI/Right/ShopBtn");

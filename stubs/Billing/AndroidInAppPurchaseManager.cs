@@ -22,6 +22,8 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	private const int RESULT_ITEM_NOT_OWNED = 8;
 
 	private readonly List<GooglePurchaseTemplate> _paid = new List<GooglePurchaseTemplate>();
+	// Order id -> signature of every paid purchase's receipt; the receipt server checks against it.
+	private static readonly Dictionary<string, string> s_issued = new Dictionary<string, string>();
 	private int _orderCount = 0;
 
 	public AndroidInventory inventory { get; private set; } = new AndroidInventory();
@@ -65,12 +67,21 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 			purchase.SKU = SKU;
 			purchase.orderId = orderId;
 			purchase.originalJson = easy.JSON.JsonEncode(json);
-			purchase.signature = "local-signature";
+			purchase.signature = Guid.NewGuid().ToString("N");
 			purchase.state = GooglePurchaseState.PURCHASED;
 			_paid.Add(purchase);
+			lock (s_issued)
+				s_issued[orderId] = purchase.signature;
 
 			ActionProductPurchased?.Invoke(new BillingResult(RESULT_OK, "Purchase successful.", purchase));
 		});
+	}
+
+	/// <summary>The signature issued with the order's receipt; null for an order never paid.</summary>
+	public static string IssuedSignature(string orderId)
+	{
+		lock (s_issued)
+			return s_issued.TryGetValue(orderId, out string signature) ? signature : null;
 	}
 
 	public void Consume(string SKU)

@@ -494,7 +494,10 @@ namespace UnityEngine
 				else if (w is Coroutine other)
 					ready = other.m_done;
 				else if (w is WWW www)
-					ready = www.isDone;
+				{
+					www.Finish();
+					ready = true;
+				}
 				else
 					ready = co.m_frame < Time.frameCount;
 				if (ready)

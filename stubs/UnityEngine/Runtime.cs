@@ -75,18 +75,22 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
 
+		// Locked: a stand-in server logs from its own thread.
 		private static void Write(object message)
 		{
 			string line = message == null ? "Null" : message.ToString();
 			string path = Path.Combine(Application.persistentDataPath, "Player.log");
-			if (s_log == null || s_logPath != path)
+			lock (typeof(Debug))
 			{
-				s_log?.Dispose();
-				Directory.CreateDirectory(Application.persistentDataPath);
-				s_log = new StreamWriter(path, true, Encoding.UTF8) { AutoFlush = true };
-				s_logPath = path;
+				if (s_log == null || s_logPath != path)
+				{
+					s_log?.Dispose();
+					Directory.CreateDirectory(Application.persistentDataPath);
+					s_log = new StreamWriter(path, true, Encoding.UTF8) { AutoFlush = true };
+					s_logPath = path;
+				}
+				s_log.WriteLine(line);
 			}
-			s_log.WriteLine(line);
 		}
 
 		internal static void Flush() { s_log?.Flush(); }
