@@ -159,8 +159,9 @@ public partial class GameScene
 		Set(w, "m_centerPointObj", center);
 		Set(w, "m_centerPoint", center.AddComponent<UICenterOnChild>());
 
-		// The route runs left to right across the map, ten points a leg: point (n - 1) * 10 is
-		// port n, the next nine lie on the way to port n + 1.
+		// The route runs left to right across the map, ten points a leg: port n stands at point
+		// n * 10, where WorldMap puts the ship that reaches it (port 50 at the last point, 499);
+		// a ship heading for port n moves from port n - 1's point over the next nine.
 		GameObject route = Child(view, "Route");
 		GameObject[] points = new GameObject[500];
 		for (int i = 0; i < points.Length; i++)
@@ -170,7 +171,7 @@ public partial class GameScene
 		GameObject[] ports = new GameObject[50];
 		for (int i = 0; i < ports.Length; i++)
 		{
-			ports[i] = Child(portsRoot, "Port" + (i + 1), points[i * 10].transform.localPosition.x, 0);
+			ports[i] = Child(portsRoot, "Port" + (i + 1), points[Mathf.Min((i + 1) * 10, 499)].transform.localPosition.x, 0);
 			Hide(ports[i]);
 		}
 		Set(w, "m_portList", ports);

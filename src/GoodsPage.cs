@@ -42,9 +42,13 @@ public class GoodsPage : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The upgraded row, and the materials held on every row, since the upgrade spent some.
+	/// </summary>
 	public void UpdateCell(int itemIdx)
 	{
 		m_goodsDic[itemIdx].UpdateCell();
+		UpdateAllMat();
 	}
 
 	/// <summary>

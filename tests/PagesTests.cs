@@ -112,6 +112,8 @@ public class PagesTests
 		Assert.Equal(storage + 40 + 40, gm.GetStorageRemainingSpace());
 		Assert.Equal("Catches 5 kinds of fish > 6", host.Text(Gear + "3/m_valueLabel"));
 		Assert.Equal(1000000 - 5000 - 5000 - 10000 - 8000, host.Save.gold);
+		for (int item = 1; item <= 4; item++)
+			Assert.StartsWith(gm.GetMaterialsNumber(ItemUpgradeTable.requireMaterialsIdx(item, 3)) + "/", host.Text(Gear + item + "/ItemUpgradeGoldBtn/m_buyMatLabel"));
 		// The captain now catches a fifth species, and three fish a catch.
 		Assert.Equal(0, gm.GetFishNumber(5));
 		int room = gm.GetFisheryRemainingSpace();

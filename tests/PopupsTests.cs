@@ -2,6 +2,7 @@
 // achievements, rebirth, tutorial, review, prologue, back key, pause and quit, played through the
 // host's Game scene.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -241,12 +242,20 @@ public class PopupsTests : IDisposable
 	}
 
 	[Fact]
-	public void CameraShaderRunsFromItsFirstFrameAndChangesShaderAfterSixSeconds()
+	public void CameraShaderRampsItsStrengthAndChangesShaderAfterSixSeconds()
 	{
 		CameraShader shader = m_host.Find("Game/Camera").GetComponent<CameraShader>();
 		Material material = (Material)SceneTools.Get(shader, "cameraShaderMaterial");
 		string first = material.shader.name;
-		m_host.Wait(6);
+		List<float> strength = new List<float>();
+		for (int i = 0; i < 24; i++)
+		{
+			m_host.Wait(0.25f);
+			strength.Add(material.GetFloat("value"));
+		}
 		Assert.NotEqual(first, material.shader.name);
+		Assert.Contains(0f, strength);
+		Assert.Contains(1f, strength);
+		Assert.Contains(strength, v => v > 0f && v < 1f);
 	}
 }

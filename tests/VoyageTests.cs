@@ -173,6 +173,8 @@ public class VoyageTests : IDisposable
 		Assert.Equal("10000", Text(Popups + "MiniGame/m_ScoreLabel"));
 	}
 
+	float X(string port) => m_host.Find(Popups + "WorldMap/m_mapView/Ports/" + port).transform.localPosition.x;
+
 	[Fact]
 	public void WorldMapAndLogbookListTheReachedPortsByArea()
 	{
@@ -181,6 +183,8 @@ public class VoyageTests : IDisposable
 		Tap("Game/UI/Map/WorldMapOpenBtn");
 		for (int port = 1; port <= 50; port++)
 			Assert.Equal(port <= 12, Shown(Popups + "WorldMap/m_mapView/Ports/Port" + port));
+		float ship = m_host.Find(Popups + "WorldMap/m_mapView/m_shipIconObj").transform.localPosition.x;
+		Assert.InRange(ship, X("Port12"), X("Port13") - 1);
 
 		Tap(Popups + "WorldMap/ScenarioBtn");
 		string area2 = Text(Popups + "ScenarioPage/m_scrollView/m_textLabel");

@@ -1,8 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine): assets - text assets from Resources, textures that keep
-// their pixels, materials that keep their floats, placeholder shaders, colliders and the Animator.
+// their pixels, materials that keep their floats, shaders found by name among the project's
+// placeholder shader files (Resources/Shaders/*.shader, each declaring only its properties),
+// colliders and the Animator.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -80,10 +84,30 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A blank placeholder: there is no renderer, so a shader is only a name.</summary>
+	/// <summary>There is no renderer: a shader is its name and the properties its file declares.</summary>
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
+		private string[] m_properties;
+
+		/// <summary>The shader whose file names it (Shader "name"); null when no file does.</summary>
+		public static Shader Find(string name)
+		{
+			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Shaders");
+			if (!Directory.Exists(dir))
+				return null;
+			foreach (string file in Directory.GetFiles(dir, "*.shader"))
+			{
+				string text = File.ReadAllText(file);
+				if (Regex.Match(text, "Shader\\s+\"([^\"]*)\"").Groups[1].Value != name)
+					continue;
+				// Properties read: value ("Strength", Float) = 0
+				string[] properties = Regex.Matches(text, "(\\w+)\\s*\\(\\s*\"").Select(m => m.Groups[1].Value).ToArray();
+				return new Shader { name = name, m_properties = properties };
+			}
+			return null;
+		}
+
+		internal bool Declares(string property) { return Array.IndexOf(m_properties, property) >= 0; }
 	}
 
 	public class Material : Object
@@ -94,7 +118,7 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 
-		public bool HasProperty(string name) { return m_floats.ContainsKey(name); }
+		public bool HasProperty(string name) { return shader != null && shader.Declares(name); }
 
 		public void SetFloat(string name, float value) { m_floats[name] = value; }
 

@@ -1,0 +1,9 @@
+// Placeholder for the project's camera shader 3 (there is no renderer): it declares only the
+// property the game sets, the effect's strength.
+Shader "Custom/CameraShader3"
+{
+	Properties
+	{
+		value ("Strength", Float) = 0
+	}
+}
