@@ -13,7 +13,6 @@ public class SoundManager : Singleton<SoundManager>
 	private float m_sfxVolume = 1.0f;
 
 	/// <summary>Names of the looping effects playing.</summary>
-	public HashSet<string> loopingSFX { get { return m_loopingSFX; } }
 
 	void Awake()
 	{

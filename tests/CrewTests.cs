@@ -212,8 +212,9 @@ public class CrewTests
 		int onShip1 = Fish(host) - fish;
 		Assert.True(onShip1 > 0);
 
-		// ShipStanbyBtn (the ship cell's standby button) moves the crew without telling it.
-		host.Game.ShipStanbyBtn(10);
+		// The ship cell's standby button moves the crew without telling it.
+		host.Tap("Game/UI/Menu/Btn_Ship");
+		host.Tap("Game/UI/Pages/ShipPage/m_uiScrollView/m_scrollViewGrid/10/ShipStanbyBtn");
 		Assert.NotNull(host.Find("Game/UI/Sea/UserShip/Ship10/BasicSeat3/Captain"));
 		fish = Fish(host);
 		host.Wait(20);

@@ -2,6 +2,7 @@
 // through the host's Game scene from a save set up for each job.
 using System;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class PagesTests
 {
@@ -19,6 +20,33 @@ public class PagesTests
 		TestHost h = new TestHost();
 		setup(h.Save);
 		return h.Veteran();
+	}
+
+	[Fact]
+	public void SellingFishRowByRowThenAllPaysCountTimesPriceAndKeepsTheQuestFish()
+	{
+		using TestHost host = Play(d => { d.questFishIdx = 4; d.questFishQty = 5; });
+		GameManager gm = host.Game;
+		FishsalePage market = Object.FindObjectOfType<FishsalePage>();
+		host.Tap("Game/UI/Menu/Btn_Fishsale");
+		for (int idx = 1; idx <= 2; idx++)
+		{
+			long gold = host.Save.gold, pay = gm.GetFishNumber(idx) * market.GetCurrentFishPrice(idx);
+			Assert.True(pay > 0);
+			host.Tap(Pages + "FishsalePage/m_scrollViewGrid/#" + (idx - 1) + "/FishSellBtn");
+			Assert.Equal(gold + pay, host.Save.gold);
+			Assert.Equal(0, gm.GetFishNumber(idx));
+		}
+
+		long before = host.Save.gold, rest = 0;
+		int questFish = gm.GetFishNumber(4);
+		for (int idx = 1; idx < 28; idx++)
+			rest += idx == 4 ? 0 : gm.GetFishNumber(idx) * market.GetCurrentFishPrice(idx);
+		host.Tap(Pages + "FishsalePage/FishAllSellBtn");
+		Assert.Equal(before + rest, host.Save.gold);
+		Assert.Equal(0, gm.GetFishNumber(3));
+		Assert.True(questFish > 0);
+		Assert.Equal(questFish, gm.GetFishNumber(4));
 	}
 
 	[Fact]
@@ -174,6 +202,11 @@ public class PagesTests
 		host.Tap(Ship + "2/ShipBuyGoldBtn");
 		Assert.Equal(70000, host.Save.gold);
 		Assert.Equal(2, host.Save.useShipLevel);
+		// The map sails at the new ship's speed (km/h).
+		MapUI map = Object.FindObjectOfType<MapUI>();
+		double start = map.distance + map.distanceAdd;
+		host.Wait(36);
+		Assert.Equal(ShipTable.shipSpeed(2) * 36 / 3600.0, map.distance + map.distanceAdd - start, 2);
 
 		host.Tap(Ship + "3/ShipBuyDiamondBtn");
 		Assert.Equal(2, host.Save.shipLevel);

@@ -48,9 +48,12 @@ public class PopupsTests : IDisposable
 	}
 
 	[Fact]
-	public void CloudSaveThenLoadRestoresTheProgress()
+	public void CloudSaveThenLoadRestoresTheProgressWithRecordsPastTheIntRange()
 	{
 		Tap("Game/UI/Debug/AddGoldTest");
+		for (int i = 0; i < 3; i++)
+			Save.AddRecordFishCount(int.MaxValue);
+		Save.AddRecordDistance(7000000000L);
 		long saved = Save.gold;
 		Tap("Game/UI/Top/SetupMenuBtn");
 		Tap(Menu + "OnClickSave");
@@ -63,6 +66,8 @@ public class PopupsTests : IDisposable
 		Tap(Menu + "OnClickLoad");
 		m_host.Wait(8);
 		Assert.Equal(saved, Save.gold);
+		Assert.True(Save.record_fishCount >= 3L * int.MaxValue);
+		Assert.True(Save.record_distance >= 7000000000L);
 	}
 
 	[Fact]

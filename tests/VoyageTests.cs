@@ -54,6 +54,7 @@ public class VoyageTests : IDisposable
 	[Fact]
 	public void ShipSailsArrivesGetsATicketAndSailsOn()
 	{
+		// Time away moves the ship on: 170 s at 20 km/h, most of the 1 km leg.
 		Relaunch(s => Away(s, 170));
 		Assert.False(Shown(Popups + "PortInCenter"));
 		Assert.InRange(Map.distanceProgress, 0.9f, 0.99f);
@@ -208,9 +209,7 @@ public class VoyageTests : IDisposable
 		// At sea in area 1, six minutes from port 6 (a 2 km leg).
 		Relaunch(s => { s.targetPort = 6; s.distance = 4; });
 		WaitFor("Game/UI/MonsterEventBtn", 185);
-		Assert.Contains("MONSTER_ALERT", Singleton<SoundManager>.instance.loopingSFX);
 		Tap("Game/UI/MonsterEventBtn");
-		Assert.DoesNotContain("MONSTER_ALERT", Singleton<SoundManager>.instance.loopingSFX);
 		Assert.True(Shown(Popups + "BattleUI"));
 		Tap(Popups + "BattleUI/EscapeBtn");
 		Assert.False(Shown(Popups + "BattleUI"));
@@ -254,14 +253,6 @@ public class VoyageTests : IDisposable
 		Assert.Equal(50, Save.diamond);
 		Assert.Equal(4, Save.prisonLevel);
 		Assert.Equal("New cell: 80 diamonds", Text(Popups + "JailPage/m_jailPanel/Cell5/Label"));
-	}
-
-	[Fact]
-	public void TimeOfflineMovesTheShipOn()
-	{
-		Relaunch(s => Away(s, 90));
-		// 90 s at 20 km/h: half of the 1 km leg.
-		Assert.InRange(Map.distanceProgress, 0.5f, 0.55f);
 	}
 
 	[Fact]

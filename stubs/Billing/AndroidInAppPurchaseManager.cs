@@ -1,6 +1,7 @@
-// Stand-in for Stan's Assets' AndroidInAppPurchaseManager (Google Play billing). Setup and product
-// retrieval succeed with an empty inventory. A purchase is unpaid (the player does not pay) unless
-// a test has set testPays; then it is paid and can be consumed once. Answers come on the next frame.
+// Stand-in for the Google Play plug-in's AndroidInAppPurchaseManager (Google Play billing). Setup
+// and product retrieval succeed with an empty inventory. A purchase is unpaid (the player does not
+// pay) unless a test has set testPays; then it is paid, with a receipt (order and signature) that
+// the receipt server stand-in accepts, and can be consumed once. Answers come on the next frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
-// Stand-in for Stan's Assets' AndroidInventory: the purchases Google Play reports for the player.
+// Stand-in for the Google Play plug-in's AndroidInventory: the purchases Google Play reports for
+// the player.
 using System.Collections.Generic;
 
 public class AndroidInventory

@@ -1,5 +1,5 @@
-// Stand-in for Stan's Assets' BillingResult: the answer of a billing call (response 0 is success,
-// as Google Play Billing's BILLING_RESPONSE_RESULT_OK).
+// Stand-in for the Google Play plug-in's BillingResult: the answer of a billing call (response 0 is
+// success, as Google Play Billing's BILLING_RESPONSE_RESULT_OK).
 public class BillingResult
 {
 	public BillingResult(int response, string message, GooglePurchaseTemplate purchase = null)

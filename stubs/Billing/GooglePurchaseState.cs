@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets' GooglePurchaseState: the state of a Google Play purchase.
+// Stand-in for the Google Play plug-in's GooglePurchaseState: the state of a Google Play purchase.
 public enum GooglePurchaseState
 {
 	PURCHASED

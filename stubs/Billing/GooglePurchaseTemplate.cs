@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets' GooglePurchaseTemplate: one Google Play purchase.
+// Stand-in for the Google Play plug-in's GooglePurchaseTemplate: one Google Play purchase.
 public class GooglePurchaseTemplate
 {
 	public string SKU;

@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets' GPConnectionState (Google Play sign-in state).
+// Stand-in for the Google Play plug-in's GPConnectionState (Google Play sign-in state).
 public enum GPConnectionState
 {
 	STATE_DISCONNECTED,

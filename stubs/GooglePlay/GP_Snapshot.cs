@@ -1,4 +1,5 @@
-// Stand-in for Stan's Assets' GP_Snapshot: a saved-games snapshot, its data and its meta.
+// Stand-in for the Google Play plug-in's GP_Snapshot: a saved-games snapshot, its data and its
+// meta.
 using System.Text;
 
 public class GP_Snapshot

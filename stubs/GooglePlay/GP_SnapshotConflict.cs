@@ -1,5 +1,5 @@
-// Stand-in for Stan's Assets' GP_SnapshotConflict: shape only, the stand-in never raises a
-// conflict (one device, one snapshot).
+// Stand-in for the Google Play plug-in's GP_SnapshotConflict: shape only, the stand-in never raises
+// a conflict (one device, one snapshot).
 using UnityEngine;
 
 public class GP_SnapshotConflict

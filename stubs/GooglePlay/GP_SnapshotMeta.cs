@@ -1,4 +1,5 @@
-// Stand-in for Stan's Assets' GP_SnapshotMeta: the description of a saved-games snapshot.
+// Stand-in for the Google Play plug-in's GP_SnapshotMeta: the description of a saved-games
+// snapshot.
 public class GP_SnapshotMeta
 {
 	public string Title { get; internal set; }

@@ -1,5 +1,5 @@
-// Stand-in for Stan's Assets' GP_SpanshotLoadResult (the plug-in's own spelling): the answer to a
-// snapshot load or save.
+// Stand-in for the Google Play plug-in's GP_SpanshotLoadResult (the plug-in's own spelling): the
+// answer to a snapshot load or save.
 public class GP_SpanshotLoadResult
 {
 	public GP_SpanshotLoadResult(bool isSuccess, string message, GP_Snapshot snapshot)

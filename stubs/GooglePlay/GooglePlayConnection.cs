@@ -1,5 +1,6 @@
-// Stand-in for Stan's Assets' GooglePlayConnection (Google Play sign-in): Connect signs a local
-// player in and Disconnect signs it out; the answers come on the next frame, as the plug-in's do.
+// Stand-in for the Google Play plug-in's GooglePlayConnection (Google Play sign-in): Connect signs
+// a local player in and Disconnect signs it out; the answers come on the next frame, as the
+// plug-in's do.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
-// Stand-in for Stan's Assets' GooglePlayConnectionResult: the outcome of a Google Play sign-in.
+// Stand-in for the Google Play plug-in's GooglePlayConnectionResult: the outcome of a Google Play
+// sign-in.
 public class GooglePlayConnectionResult
 {
 	public GooglePlayConnectionResult(GP_ConnectionResultCode code)

@@ -1,5 +1,5 @@
-// Stand-in for Stan's Assets' GooglePlayManager (leaderboards and achievements): it records the
-// submitted scores and unlocked achievement ids (readable by tests) and shows nothing.
+// Stand-in for the Google Play plug-in's GooglePlayManager (leaderboards and achievements): it
+// records the submitted scores and unlocked achievement ids (readable by tests) and shows nothing.
 using System.Collections.Generic;
 using UnityEngine;
 

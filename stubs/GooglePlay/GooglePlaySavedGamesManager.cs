@@ -1,7 +1,7 @@
-// Stand-in for Stan's Assets' GooglePlaySavedGamesManager (Google Play cloud save): one snapshot
-// kept in <persistentDataPath>/GooglePlaySnapshot.json. The picker answers as a player would: where
-// it offers "new save" the player picks it, otherwise the player picks the stored snapshot. Answers
-// come on the next frame; ActionConflict is never raised.
+// Stand-in for the Google Play plug-in's GooglePlaySavedGamesManager (Google Play cloud save): one
+// snapshot kept in <persistentDataPath>/GooglePlaySnapshot.json. The picker answers as a player
+// would: where it offers "new save" the player picks it, otherwise the player picks the stored
+// snapshot. Answers come on the next frame; ActionConflict is never raised.
 using System;
 using System.Collections;
 using System.IO;
@@ -42,14 +42,10 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 	{
 		Debug.Log("GooglePlaySavedGamesManager: saving snapshot " + name);
 
-		// The caller destroys the cover right after this call, so only its size is kept.
 		Hashtable saved = new Hashtable();
 		saved["name"] = name;
 		saved["description"] = description;
-		saved["coverWidth"] = coverImage != null ? coverImage.width : 0;
-		saved["coverHeight"] = coverImage != null ? coverImage.height : 0;
 		saved["data"] = spanshotData;
-		saved["playedTime"] = PlayedTime;
 		saved["lastModified"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
 		Engine.NextFrame(() =>

@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets' GooglePlayerTemplate: the signed-in player.
+// Stand-in for the Google Play plug-in's GooglePlayerTemplate: the signed-in player.
 public class GooglePlayerTemplate
 {
 	public GooglePlayerTemplate(string name)

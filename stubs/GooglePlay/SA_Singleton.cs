@@ -1,5 +1,5 @@
-// Stand-in for Stan's Assets' SA_Singleton<T>: Instance is the existing component of T, or a new
-// GameObject with T that survives scene loads.
+// Stand-in for the Google Play plug-in's SA_Singleton<T>: Instance is the existing component of T,
+// or a new GameObject with T that survives scene loads.
 using UnityEngine;
 
 public class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour

@@ -11,14 +11,6 @@ public static class NGUITools
 		return go;
 	}
 
-	/// <summary>A new empty object placed under the parent.</summary>
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject("GameObject");
-		Place(go, parent);
-		return go;
-	}
-
 	/// <summary>
 	/// Switching on activates the object and, where none of its children is active, its children
 	/// by the same rule (so a tree that was switched off as a whole comes back whole, while children

@@ -39,9 +39,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32 = 4 }
 
-	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureWrapMode { Repeat }
 
 	public class Texture : Object
 	{

@@ -129,7 +129,6 @@ namespace UnityEngine
 					DestroyNow(o);
 
 				Input.EndFrame();
-				Debug.Flush();
 			}
 			finally { s_inFrame = false; }
 
@@ -186,7 +185,6 @@ namespace UnityEngine
 			Time.Reset();
 			Input.EndFrame();
 			PlayerPrefs.Reload();
-			Debug.Flush();
 		}
 
 		public static GameObject Find(string path)

@@ -162,8 +162,6 @@ namespace UnityEngine
 		internal bool m_dontDestroy;
 		private readonly Transform m_transform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -174,7 +172,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_activeSelf; } }
 
 		public bool activeInHierarchy

@@ -45,7 +45,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Home = 278 }
+	public enum KeyCode { Escape = 27, Home = 278 }
 
 	public static class Input
 	{
@@ -92,8 +92,6 @@ namespace UnityEngine
 				s_log.WriteLine(line);
 			}
 		}
-
-		internal static void Flush() { s_log?.Flush(); }
 	}
 
 	public static class Random
@@ -113,12 +111,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public enum SystemLanguage
 	{
 		Chinese, English, French, German, Italian, Japanese, Korean, Russian, Spanish,
-		ChineseSimplified, ChineseTraditional, Unknown
+		ChineseSimplified, ChineseTraditional
 	}
 
 	public static class Application
@@ -146,7 +144,7 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
-	/// <summary>Kept in PlayerPrefs.txt under persistentDataPath, one "type key value" line each.</summary>
+	/// <summary>Kept in PlayerPrefs.txt under persistentDataPath, one "key<TAB>value" line each (both escaped as in a URI).</summary>
 	public static class PlayerPrefs
 	{
 		private static Dictionary<string, string> s_values;
@@ -193,7 +191,6 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string value) { Set(key, value); }
 
 		public static int GetInt(string key, int defaultValue = 0)
 		{
@@ -203,25 +200,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0f)
 		{
 			return Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-		}
-
-		public static string GetString(string key, string defaultValue = "")
-		{
-			return Values.TryGetValue(key, out string v) ? v : defaultValue;
-		}
-
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-				Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
 		}
 	}
 
