@@ -8,11 +8,10 @@ using UnityEngine;
 public class SoundManager : Singleton<SoundManager>
 {
 	private string m_currentBGM;
+	/// <summary>Names of the looping effects playing.</summary>
 	private HashSet<string> m_loopingSFX = new HashSet<string>();
 	private float m_bgmVolume = 1.0f;
 	private float m_sfxVolume = 1.0f;
-
-	/// <summary>Names of the looping effects playing.</summary>
 
 	void Awake()
 	{

@@ -31,11 +31,12 @@ public static class ReceiptServer
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 
+		string url = "http://127.0.0.1:" + port;
 		HttpListener listener = new HttpListener();
-		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Prefixes.Add(url + "/");
 		listener.Start();
 		Task.Run(() => Serve(listener));
-		s_url = "http://127.0.0.1:" + port;
+		s_url = url;
 		return s_url;
 	}
 
