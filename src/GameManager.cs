@@ -1452,7 +1452,8 @@ public class GameManager : Singleton<GameManager> {
 	/// <summary>
 	/// Tries to produce a target count of matIdx by chaining conversions up from material 1,
 	/// starting at 1000 and dividing by 10 on each failure until 1. Each successful pass increments
-	/// bugFix, which drives the effects and the save.
+	/// bugFix, which drives the effects and the save. Nothing lies below material 1, so for it the
+	/// loop does not run.
 	/// </summary>
 	private bool MatAllEx2(int matIdx) {
 		bool change = false;
@@ -1461,7 +1462,7 @@ public class GameManager : Singleton<GameManager> {
 		bool[] bChange = new bool[16];
 		int captainLevel = userSaveData.GetCaptainLevel (10);
 		int captainValue = CaptainUpgradeTable.valueX (10, captainLevel);
-		bool bWhile = true;
+		bool bWhile = matIdx > 1;
 		
 		int lastCount = 0;
 		int bugFix = 0;
