@@ -568,10 +568,10 @@ public class QuestManager : Singleton<QuestManager>
 
 			m_gameManager.ChangeUserGold(tempBonus);
 
+			m_gameManager.userSaveData.questFishIdx = 0;
 			m_gameManager.SaveStorageData();
 			m_gameManager.userSaveData.SaveData();
 
-			m_gameManager.userSaveData.questFishIdx = 0;
 			m_questComplete = false;
 
 			m_gameManager.FishQuestIcon();
@@ -673,10 +673,10 @@ public class QuestManager : Singleton<QuestManager>
 
 			m_gameManager.ChangeUserGold(tempBonus);
 
+			m_gameManager.userSaveData.questFishIdx = 0;
 			m_gameManager.SaveStorageData();
 			m_gameManager.userSaveData.SaveData();
 
-			m_gameManager.userSaveData.questFishIdx = 0;
 			m_questComplete = false;
 
 			m_gameManager.FishQuestIcon();
