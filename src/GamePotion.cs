@@ -33,7 +33,9 @@ public class GamePotion : MonoBehaviour {
 					// A slow frame can drive the remaining time below zero; it is then treated as
 					// expired.
 					Singleton<GameManager>.instance.userSaveData.SetPotionTimeData(i, Singleton<GameManager>.instance.userSaveData.GetPotionTimeData(i) - (int)m_deltaTime );
-					count++;
+					// Only potions still running after this tick are laid out below.
+					if (Singleton<GameManager>.instance.userSaveData.GetPotionTimeData(i) > 0)
+						count++;
 				}
 			}
 
