@@ -336,6 +336,8 @@ public class PopupMenu : MonoBehaviour {
                 m_googleBtnLabel.text = LocalTable.text("BT_LOGOUT_TEXT");
             }
         } else {
+            // The failed request is dropped, so a later connect from elsewhere does not carry it out.
+            _requestGPConnect = false;
             if(m_gameLoading.activeSelf) {
                 NGUITools.SetActive(m_gameLoading, false);
             }
