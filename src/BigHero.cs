@@ -19,7 +19,7 @@ public class BigHero : Sailor
 		{
 			NGUITools.SetActive(m_ExperienceBtn, true);
 
-			if (m_ExperienceBtn.transform.DOComplete() == 0)
+			if (!DOTween.IsTweening(m_ExperienceBtn.transform))
 				m_ExperienceBtn.transform.DOLocalJump(m_ExperienceBtn.transform.localPosition, 10, 1, 0.5f).SetLoops(-1);
 		}
 	}

@@ -162,9 +162,8 @@ public class Pet : MonoBehaviour
         m_Experience = true;
         NGUITools.SetActive(m_ExperienceBtn, true);
 
-        // DOComplete returns how many tweens it finished; the looping jump starts only when none
-        // was running, so repeated calls do not stack jumps.
-        if(m_ExperienceBtn.transform.DOComplete(false) == 0)
+        // The looping jump starts only when none is running, so repeated calls do not stack jumps.
+        if(!DOTween.IsTweening(m_ExperienceBtn.transform))
         {
             m_ExperienceBtn.transform.DOLocalJump(m_ExperienceBtn.transform.localPosition, 10, 1, 0.5f, false).SetLoops(-1);
         }

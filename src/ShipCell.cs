@@ -259,7 +259,7 @@ public class ShipCell : MonoBehaviour
 				if (m_confirmIcon.transform.DOComplete() == 0)
 					m_confirmIcon.transform.DOLocalJump(m_confirmIcon.transform.localPosition, 10, 1, 0.5f).SetLoops(-1);
 			}
-			else if(m_confirmIcon.transform.DOComplete() == 0)
+			else if(!DOTween.IsTweening(m_confirmIcon.transform))
 			{
 				m_confirmIcon.transform.localPosition = m_originPos;
 				m_confirmIcon.transform.DOLocalJump(m_confirmIcon.transform.localPosition, 10, 1, 0.5f).SetLoops(-1);

@@ -47,6 +47,12 @@ namespace DG.Tweening
 			return count;
 		}
 
+		/// <summary>True while one of the target's tweens runs.</summary>
+		internal static bool IsTweening(object target)
+		{
+			return sRunner != null && sRunner.mTweens.Exists(tween => (object)tween.target == target);
+		}
+
 		void Update()
 		{
 			for (int i = mTweens.Count - 1; i >= 0; i--)
