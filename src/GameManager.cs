@@ -515,6 +515,8 @@ public class GameManager : Singleton<GameManager> {
 					if( Singleton<GameManager>.instance.userSaveData.GetPotionTimeData( i ) > 0 )
 						Singleton<GameManager>.instance.userSaveData.SetPotionTimeData( i, (Singleton<GameManager>.instance.userSaveData.GetPotionTimeData( i ) - offlineTime) );
 				}
+				// The limits were set before this; potion 4 may have run out while away.
+				CheckStorageLimit();
 
 				m_mapUI.GoBoat(offlineTime);
 

@@ -144,6 +144,14 @@ public class ShopTests : IDisposable
 		Assert.Matches(@"^Storage x3 for 180 min\r\n179:5\d$", Text("Game/UI/GamePotion/m_tooltipLabel"));
 		Assert.Equal(3 * fishLimit, Limit("m_fishLimit"));
 		Assert.Equal(3 * matLimit, Limit("m_matLimit"));
+
+		// Potion 4 runs out while the game is closed: the limits are back on the next start.
+		Save.userLastTime = Singleton<TimeManager>.instance.GetOnlineTime() - 181 * 60 * 1000L;
+		Save.SaveData();
+		m_host.Start();
+		m_host.Wait(1);
+		Assert.Equal(fishLimit, Limit("m_fishLimit"));
+		Assert.Equal(matLimit, Limit("m_matLimit"));
 	}
 
 	[Fact]
