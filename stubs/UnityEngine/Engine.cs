@@ -172,6 +172,17 @@ namespace UnityEngine
 				if (!go.m_destroyed && go.transform.parent == null)
 					DestroyNow(go);
 			}
+			// As in a new process, no handler of the last run stays on a static event or callback.
+			foreach (Type type in typeof(Engine).Assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters || type.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute)))
+					continue;
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly)
+						field.SetValue(null, null);
+				}
+			}
 			s_objects.Clear();
 			s_behaviours.Clear();
 			s_coroutines.Clear();
