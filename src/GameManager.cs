@@ -3006,9 +3006,10 @@ public class GameManager : Singleton<GameManager> {
                     {
                                 bActive = true;
                     }
-                    
-                    SwitchConfirmIcon(1, bActive);
                 }
+
+                // With no next ship bActive stays false, so the badge goes off.
+                SwitchConfirmIcon(1, bActive);
                 break;
 
             case 5:
