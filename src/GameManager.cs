@@ -324,13 +324,13 @@ public class GameManager : Singleton<GameManager> {
 
 
 			// Counted in one-second blocks, so 60 * 30 is about 30 minutes. PetShopBtn clears
-			// m_randromPet so another random pet can appear later.
-			++m_randromPetTime;
-			if (m_randromPetTime > (60 * 30)
-				&& !m_randromPet )
+			// m_randomPet so another random pet can appear later.
+			++m_randomPetTime;
+			if (m_randomPetTime > (60 * 30)
+				&& !m_randomPet )
 			{
 				RandomPet();
-				m_randromPetTime = 0;
+				m_randomPetTime = 0;
 			}
 
 
@@ -428,10 +428,10 @@ public class GameManager : Singleton<GameManager> {
 			NGUITools.SetActive(m_materialsPageObj, true);
 		
 		InitStorageData();
-		m_shipCaeator = Singleton<ShipCreator>.instance;
-		m_sailorCaeator = Singleton<SailorCreator>.instance;
-		m_heroCaeator = Singleton<HeroCreator>.instance;
-		m_petCaeator = Singleton<PetCreator>.instance;
+		m_shipCreator = Singleton<ShipCreator>.instance;
+		m_sailorCreator = Singleton<SailorCreator>.instance;
+		m_heroCreator = Singleton<HeroCreator>.instance;
+		m_petCreator = Singleton<PetCreator>.instance;
 
 		UpdateUserGold();
 		UpdateUserDiamond();
@@ -812,7 +812,7 @@ public class GameManager : Singleton<GameManager> {
             {
                 ShipInfo beforeShipInfo = shipRoot.GetComponent<ShipInfo>();
 
-                GameObject shipObj = m_shipCaeator.CreateShip(root, shipNumber);
+                GameObject shipObj = m_shipCreator.CreateShip(root, shipNumber);
                 ShipInfo afterShipInfo = shipObj.GetComponent<ShipInfo>();
 
                 repositionBigSeat(afterShipInfo);
@@ -865,7 +865,7 @@ public class GameManager : Singleton<GameManager> {
                 NGUITools.Destroy(shipRoot);
             }
 		} else {
-			m_shipCaeator.CreateShip(root, shipNumber);
+			m_shipCreator.CreateShip(root, shipNumber);
 			InitSailor();
 		}
 	}
@@ -963,27 +963,27 @@ public class GameManager : Singleton<GameManager> {
 				}
 
 				SetSailorSpot(0, pos_index);
-				m_sailorCaeator.CreateSailor(shipData.BasicSeat[pos_index], 0, 1, false);
+				m_sailorCreator.CreateSailor(shipData.BasicSeat[pos_index], 0, 1, false);
 				AdjustDepth(shipData.BasicSeat[pos_index].transform, 1000 + (pos_index * 100));
 				++pos_index;
 
 				for (int idx = 1; idx < userSaveData.sailorCount + 1; ++idx) {
 					SetSailorSpot(idx, pos_index);
-					m_sailorCaeator.CreateSailor(shipData.BasicSeat[pos_index], 1, userSaveData.GetSailorLevel(idx), false);
+					m_sailorCreator.CreateSailor(shipData.BasicSeat[pos_index], 1, userSaveData.GetSailorLevel(idx), false);
 					AdjustDepth(shipData.BasicSeat[pos_index].transform, 1000 + (pos_index * 100));
 					++pos_index;
 				}
 
 				for (int idx = 1; idx < 6; ++idx) {
 					if (userSaveData.GetHeroData(idx)) {
-						m_heroCaeator.CreateHero(shipData.BigSeat[idx-1], idx, 1);
+						m_heroCreator.CreateHero(shipData.BigSeat[idx-1], idx, 1);
 						AdjustDepth(shipData.BigSeat[idx-1].transform, 2400 -((idx-1) * 100));
 					}
 				}
 
 				for (int idx = 1; idx < 5; ++idx) {
 					if (userSaveData.GetPetData(idx)) {
-						GameObject obj = m_petCaeator.CreatePet(m_petPosition.PetSeat[idx-1], idx);
+						GameObject obj = m_petCreator.CreatePet(m_petPosition.PetSeat[idx-1], idx);
 						Pet pet = obj.GetComponent<Pet>();
 						pet.Create( false );
 						obj.transform.localScale = new Vector3 (0.8f, 0.8f, 1);
@@ -1055,14 +1055,14 @@ public class GameManager : Singleton<GameManager> {
 					}
 				
 					SetSailorSpot(userSaveData.sailorCount, pos_index);
-					m_sailorCaeator.CreateSailor(shipData.BasicSeat[pos_index], 1, 1, false);
+					m_sailorCreator.CreateSailor(shipData.BasicSeat[pos_index], 1, 1, false);
 					AdjustDepth(shipData.BasicSeat[pos_index].transform, 1000 + (pos_index * 100));
 				}
 				else
 				{
 					pos_index += userSaveData.sailorCount;
 					SetSailorSpot(userSaveData.sailorCount, pos_index);
-					m_sailorCaeator.CreateSailor(shipData.BasicSeat[pos_index], 1, 1, false);
+					m_sailorCreator.CreateSailor(shipData.BasicSeat[pos_index], 1, 1, false);
 					AdjustDepth(shipData.BasicSeat[pos_index].transform, 1000 + (pos_index * 100));
 				}
 			}
@@ -2485,7 +2485,7 @@ public class GameManager : Singleton<GameManager> {
 					}
 				}
 				
-				m_heroCaeator.CreateHero(shipData.BigSeat[heroIdx - 1], heroIdx, mode);
+				m_heroCreator.CreateHero(shipData.BigSeat[heroIdx - 1], heroIdx, mode);
 				AdjustDepth (shipData.BigSeat [heroIdx - 1].transform, 2400 -((heroIdx - 1) * 100));
 
 				if (mode == 1) {
@@ -2506,7 +2506,7 @@ public class GameManager : Singleton<GameManager> {
 			if( !userSaveData.GetPetData(iRandomPet) )
 			{
 				AddPet(iRandomPet, 2);
-				m_randromPet = true;
+				m_randomPet = true;
 				return;
 			}
 		}
@@ -2539,7 +2539,7 @@ public class GameManager : Singleton<GameManager> {
 					}
 				}
 				
-				GameObject petObj = m_petCaeator.CreatePet(m_petPosition.PetSeat[petIdx-1], petIdx);
+				GameObject petObj = m_petCreator.CreatePet(m_petPosition.PetSeat[petIdx-1], petIdx);
 
 
 				Pet petInfo = petObj.GetComponent<Pet>();
@@ -2678,7 +2678,7 @@ public class GameManager : Singleton<GameManager> {
 		{
 			NGUITools.SetActive(m_uiShopObj, true);
 			m_uiShop.ShopOpen(3);
-			m_randromPet = false;
+			m_randomPet = false;
 		}
 		
 	}
@@ -3088,10 +3088,10 @@ public class GameManager : Singleton<GameManager> {
 	private Queue<GameObject> m_catchFishQueue = new Queue<GameObject>();
 	private Queue<GameObject> m_catchFishEffectQueue = new Queue<GameObject>();
 	
-	private ShipCreator m_shipCaeator;
-	private SailorCreator m_sailorCaeator;
-	private HeroCreator m_heroCaeator;
-	private PetCreator m_petCaeator;
+	private ShipCreator m_shipCreator;
+	private SailorCreator m_sailorCreator;
+	private HeroCreator m_heroCreator;
+	private PetCreator m_petCreator;
 	
 	/// <summary>
 	/// Sailor index to BasicSeat index; the captain is 0.
@@ -3208,6 +3208,6 @@ public class GameManager : Singleton<GameManager> {
 	/// <summary>
 	/// Counts one-second blocks, not seconds of real time.
 	/// </summary>
-	private int m_randromPetTime = 0;
-	private bool m_randromPet = false;
+	private int m_randomPetTime = 0;
+	private bool m_randomPet = false;
 }

@@ -9,7 +9,7 @@ using DG.Tweening;
 public class SailorCell : MonoBehaviour
 {
 	private GameManager m_gameManager;
-	private SailorCreator m_sailorCaeator;
+	private SailorCreator m_sailorCreator;
 	private Sailor m_sailor;
 	
 	private int m_sailorIdx;
@@ -40,7 +40,7 @@ public class SailorCell : MonoBehaviour
 	public void Create(int sailorIdx, int sailorLevel, bool bHave)
 	{
 		m_gameManager = Singleton<GameManager>.instance;
-		m_sailorCaeator = Singleton<SailorCreator>.instance;
+		m_sailorCreator = Singleton<SailorCreator>.instance;
 		m_sailorIdx = sailorIdx;
 		m_sailorLevel = sailorLevel;
 		
@@ -75,7 +75,7 @@ public class SailorCell : MonoBehaviour
 			sb.AppendFormat("LV.{0} {1}", sailorLevel, LocalTable.text(SailorTable.nickName(sailorIdx)));
 			m_nameLabel.text = sb.ToString();
 			NGUITools.SetActive(m_BuySailorObj, false);
-			GameObject go = m_sailorCaeator.CreateSailor(m_SailorBoxObj, 1, sailorLevel, true);
+			GameObject go = m_sailorCreator.CreateSailor(m_SailorBoxObj, 1, sailorLevel, true);
 			m_sailor = go.GetComponent<Sailor>();
 			
 			int materialsGain = 0;
@@ -171,7 +171,7 @@ public class SailorCell : MonoBehaviour
 		if (sailorLevel == 1)
 		{
 			NGUITools.SetActive(m_BuySailorObj, false);
-			GameObject go = m_sailorCaeator.CreateSailor(m_SailorBoxObj, 1, sailorLevel, true);
+			GameObject go = m_sailorCreator.CreateSailor(m_SailorBoxObj, 1, sailorLevel, true);
 			m_sailor = go.GetComponent<Sailor>();
 		}
 		else

@@ -8,7 +8,7 @@ using DG.Tweening;
 public class ShipCell : MonoBehaviour
 {
 	private GameManager m_gameManager;
-	private ShipCreator m_shipCaeator;
+	private ShipCreator m_shipCreator;
 	
 	[SerializeField] GameObject m_ShipBoxObj;
 	private int m_shipLevel;
@@ -40,7 +40,7 @@ public class ShipCell : MonoBehaviour
 	public void Create(int level, int use)
 	{
 		m_gameManager = Singleton<GameManager>.instance;
-		m_shipCaeator = Singleton<ShipCreator>.instance;
+		m_shipCreator = Singleton<ShipCreator>.instance;
 		
 		m_shipLevel = level;
 		
@@ -63,7 +63,7 @@ public class ShipCell : MonoBehaviour
 		EventDelegate.Add(m_stanbyBtnBtn.onClick, myDelegateEvent);
 		
 		int idx = ShipTable.prefabsIdx(level);
-		GameObject go = m_shipCaeator.CreateShip(m_ShipBoxObj, idx);
+		GameObject go = m_shipCreator.CreateShip(m_ShipBoxObj, idx);
 		go.transform.localPosition = new Vector3(0, -33, 0);
 		go.transform.localScale = new Vector3(0.21f, 0.21f, 0.21f);
 		StringBuilder sb = new StringBuilder();

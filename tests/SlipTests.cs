@@ -30,7 +30,7 @@ public class SlipTests
 		Pet offered = host.Find("Game/UI/Sea/PetPosition").GetComponent<PetPosition>().PetSeat[3].GetComponentInChildren<Pet>();
 		Assert.NotNull(offered);
 		Assert.True(offered.m_Experience);
-		Assert.True(Field<bool>(host.Game, "m_randromPet"));
+		Assert.True(Field<bool>(host.Game, "m_randomPet"));
 	}
 
 	[Fact]
