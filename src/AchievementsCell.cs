@@ -178,7 +178,7 @@ public class AchievementsCell : MonoBehaviour
 				break;
 
 			case 10: case 11: case 12:
-				if(m_gameManager.userSaveData.feat_rebirthLevel + 10 > m_idx)
+				if(m_gameManager.userSaveData.feat_rebirthLevel + Define.AchievementsType.REBIRTH > m_idx)
 				{
 					if(!m_bg.activeSelf) NGUITools.SetActive(m_bg, true);
 					if(!m_icon.activeSelf) NGUITools.SetActive(m_icon, true);

@@ -386,7 +386,7 @@ public class GameManager : Singleton<GameManager> {
 
 
 
-            CheckConfirmIcon(4);
+            CheckConfirmIcon(ConfirmIndex.SHIP);
 
             m_deltaTime = 0;
 		}
@@ -465,7 +465,7 @@ public class GameManager : Singleton<GameManager> {
 		
 
         CheckConfirmIcon(3);
-        CheckConfirmIcon(4);
+        CheckConfirmIcon(ConfirmIndex.SHIP);
 
 
         m_mapUI.RunMap(userSaveData.useShipLevel, userSaveData.targetPort, userSaveData.distance);
@@ -1387,7 +1387,7 @@ public class GameManager : Singleton<GameManager> {
 				m_materialsPage.ChangeMatEffect(matIdx);
 				m_materialsPage.ChangeAddMatEffect(matIdx + 1);
 				m_materialsPage.MatNumberUpdate(matIdx + 1);
-				CheckConfirmIcon(5);
+				CheckConfirmIcon(ConfirmIndex.PORT);
 				CheckConfirmIcon(6);
 
 				if( !m_sfxOff )
@@ -1646,7 +1646,7 @@ public class GameManager : Singleton<GameManager> {
 		}
 
 
-		CheckConfirmIcon(5);
+		CheckConfirmIcon(ConfirmIndex.PORT);
 		CheckConfirmIcon(6);
 
 		if (ableEx)
@@ -1673,8 +1673,8 @@ public class GameManager : Singleton<GameManager> {
 
 		int sailorLevel = userSaveData.GetSailorLevel(sailorIdx);
 
-		int captainLevel = userSaveData.GetCaptainLevel (9);
-		int captainValue = CaptainUpgradeTable.valueX (9, captainLevel);
+		int captainLevel = userSaveData.GetCaptainLevel(CaptainIndex.GOLD);
+		int captainValue = CaptainUpgradeTable.valueX(CaptainIndex.GOLD, captainLevel);
 		long upPrice = SailorUpgradeTable.upgradGold(sailorIdx, sailorLevel + 1) - (long)(SailorUpgradeTable.upgradGold(sailorIdx, sailorLevel + 1) / 100f * captainValue);
 
 		if (sailorLevel == 0) {
@@ -1688,7 +1688,7 @@ public class GameManager : Singleton<GameManager> {
 					AddSailor();
 					UpdateSailorCountLabel ();
 					m_sailorPage.BuySailor (sailorIdx);
-					CheckConfirmIcon(5);
+					CheckConfirmIcon(ConfirmIndex.PORT);
 
 					if( !m_sfxOff )
 						Singleton<SoundManager>.instance.PlaySFX(string.Format("HIRING_CREW{0}", sailorIdx));
@@ -1709,7 +1709,7 @@ public class GameManager : Singleton<GameManager> {
 					userSaveData.SaveData();
 					UpdateSailor(sailorIdx, userSaveData.GetSailorLevel(sailorIdx));
 					m_sailorPage.UpgradeSailor (sailorIdx);
-					CheckConfirmIcon(5);
+					CheckConfirmIcon(ConfirmIndex.PORT);
 
 					if( !m_sfxOff )
 						Singleton<SoundManager>.instance.PlaySFX("UPGRADE");
@@ -1767,7 +1767,7 @@ public class GameManager : Singleton<GameManager> {
 					AddSailor();
 					UpdateSailorCountLabel ();
 					m_sailorPage.BuySailor (sailorIdx);
-					CheckConfirmIcon(5);
+					CheckConfirmIcon(ConfirmIndex.PORT);
 
 					if( !m_sfxOff )
 						Singleton<SoundManager>.instance.PlaySFX(string.Format("HIRING_CREW{0}", sailorIdx));
@@ -1788,7 +1788,7 @@ public class GameManager : Singleton<GameManager> {
 					userSaveData.SaveData();
 					UpdateSailor(sailorIdx, userSaveData.GetSailorLevel(sailorIdx));
 					m_sailorPage.UpgradeSailor (sailorIdx);
-					CheckConfirmIcon(5);
+					CheckConfirmIcon(ConfirmIndex.PORT);
 
 					if( !m_sfxOff )
 						Singleton<SoundManager>.instance.PlaySFX("UPGRADE");
@@ -1839,7 +1839,7 @@ public class GameManager : Singleton<GameManager> {
 		else
 			userSaveData.gold = long.MaxValue;
 
-		CheckConfirmIcon(5);
+		CheckConfirmIcon(ConfirmIndex.PORT);
 		CheckConfirmIcon(6);
 
 		StartCoroutine("DisplayGoldUpdate");
@@ -1976,13 +1976,13 @@ public class GameManager : Singleton<GameManager> {
 		if (itemKey == null)
 			return;
 		
-		int captainLevel = userSaveData.GetCaptainLevel(9);
-		int captainValue = CaptainUpgradeTable.valueX(9, captainLevel);
+		int captainLevel = userSaveData.GetCaptainLevel(CaptainIndex.GOLD);
+		int captainValue = CaptainUpgradeTable.valueX(CaptainIndex.GOLD, captainLevel);
 		long nValue = ItemUpgradeTable.upgradGold(itemIdx, itemLevel + 1) - (long)(ItemUpgradeTable.upgradGold(itemIdx, itemLevel + 1) / 100f * captainValue);
 		int reMat = ItemUpgradeTable.requireMaterialsIdx(itemIdx, itemLevel + 1);
 
-		int captainLevel2 = userSaveData.GetCaptainLevel(3);
-		int captainValue2 = CaptainUpgradeTable.valueX(3, captainLevel2);
+		int captainLevel2 = userSaveData.GetCaptainLevel(CaptainIndex.COLLECT);
+		int captainValue2 = CaptainUpgradeTable.valueX(CaptainIndex.COLLECT, captainLevel2);
 		int reMatCount = ItemUpgradeTable.requireMaterialsValue(itemIdx, itemLevel + 1);
 		reMatCount -= (int)(reMatCount / 100f * captainValue2);
 
@@ -2187,14 +2187,14 @@ public class GameManager : Singleton<GameManager> {
 	public void ShipBuyGoldBtn(int shipLevel) {
 		if (userSaveData.shipLevel + 1 == shipLevel && ShipTable.key(shipLevel) != null) {
 
-			int captainLevel = userSaveData.GetCaptainLevel (9);
-			int captainValue = CaptainUpgradeTable.valueX (9, captainLevel);
+			int captainLevel = userSaveData.GetCaptainLevel(CaptainIndex.GOLD);
+			int captainValue = CaptainUpgradeTable.valueX(CaptainIndex.GOLD, captainLevel);
 
 			long buyPrice = ShipTable.buyGold(shipLevel) - (long)(ShipTable.buyGold(shipLevel) / 100f * captainValue);
 			int reMat = ShipTable.requireMaterialsIdx(shipLevel);
 
-			int captainLevel2 = userSaveData.GetCaptainLevel (3);
-			int captainValue2 = CaptainUpgradeTable.valueX (3, captainLevel2);
+			int captainLevel2 = userSaveData.GetCaptainLevel(CaptainIndex.COLLECT);
+			int captainValue2 = CaptainUpgradeTable.valueX(CaptainIndex.COLLECT, captainLevel2);
 			int reMatCount = ShipTable.requireMaterialsValue(shipLevel);
 			reMatCount -= (int)(reMatCount / 100f * captainValue2);
 			
@@ -2210,7 +2210,7 @@ public class GameManager : Singleton<GameManager> {
 				m_shipPage.ShipUseAllUpdate();
 				SetSailorFishnetLevel();
 				m_mapUI.ShipChange(shipLevel);
-				CheckConfirmIcon(4);
+				CheckConfirmIcon(ConfirmIndex.SHIP);
 
 				if( !m_sfxOff )
 					Singleton<SoundManager>.instance.PlaySFX("UPGRADE");
@@ -2292,7 +2292,7 @@ public class GameManager : Singleton<GameManager> {
 				m_shipPage.ShipUseAllUpdate();
 				SetSailorFishnetLevel();
 				m_mapUI.ShipChange(shipLevel);
-				CheckConfirmIcon(4);
+				CheckConfirmIcon(ConfirmIndex.SHIP);
 				
 				if( !m_sfxOff )
 					Singleton<SoundManager>.instance.PlaySFX("UPGRADE");
@@ -2983,20 +2983,20 @@ public class GameManager : Singleton<GameManager> {
                 }
                 break;
 
-            case 4:
+            case ConfirmIndex.SHIP:
                 int iNextShipno = userSaveData.shipLevel + 1;
 
                 if (ShipTable.key(iNextShipno) != null)
                 {
-                    int captainLevel = userSaveData.GetCaptainLevel(9);
-                    int captainValue = CaptainUpgradeTable.valueX(9, captainLevel);
+                    int captainLevel = userSaveData.GetCaptainLevel(CaptainIndex.GOLD);
+                    int captainValue = CaptainUpgradeTable.valueX(CaptainIndex.GOLD, captainLevel);
 
                     // Ship Update correction value
                     long buyPrice = ShipTable.buyGold(iNextShipno) - (long)(ShipTable.buyGold(iNextShipno) / 100f * captainValue);
                     int reMat = ShipTable.requireMaterialsIdx(iNextShipno);
 
-                    int captainLevel2 = userSaveData.GetCaptainLevel(3);
-                    int captainValue2 = CaptainUpgradeTable.valueX(3, captainLevel2);
+                    int captainLevel2 = userSaveData.GetCaptainLevel(CaptainIndex.COLLECT);
+                    int captainValue2 = CaptainUpgradeTable.valueX(CaptainIndex.COLLECT, captainLevel2);
 
 					// Required material value correction value of the next ship
                     int reMatCount = ShipTable.requireMaterialsValue(iNextShipno);
@@ -3012,7 +3012,7 @@ public class GameManager : Singleton<GameManager> {
                 SwitchConfirmIcon(1, bActive);
                 break;
 
-            case 5:
+            case ConfirmIndex.PORT:
                 bActive = m_sailorPage.UpdateCellIcon();
                 SwitchConfirmIcon(2, bActive);
                 break;

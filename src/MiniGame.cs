@@ -194,7 +194,7 @@ public class MiniGame : MonoBehaviour {
     void OnSkippedAd()
     {
         NGUITools.SetActive(m_msgPopup.gameObject, true);
-        m_msgPopup.SetMsg(100);
+        m_msgPopup.SetMsg(MsgPopup.Key.NOTTIME_AD);
     }
 
     void OnFailedAd()
@@ -213,7 +213,7 @@ public class MiniGame : MonoBehaviour {
         else
         {
             NGUITools.SetActive(m_msgPopup.gameObject, true);
-            m_msgPopup.SetMsg(101);
+            m_msgPopup.SetMsg(MsgPopup.Key.FAILED_LOAD_AD);
         }
     }
 

@@ -31,16 +31,16 @@ public class MsgPopup : MonoBehaviour {
     {
         switch (msg)
         {
-            case 1:
+            case Key.NOTNODIA:
                 m_textLabel.text = LocalTable.text("UI_SHOP_DIA_NOTENOUGH");
                 break;
-            case 2:
+            case Key.PURCHASESUCCEED:
                 m_textLabel.text = LocalTable.text("UI_SHOP_PAYDESC1");
                 break;
-            case 3:
+            case Key.PURCHASEFAILED:
                 m_textLabel.text = LocalTable.text("UI_SHOP_PAYDESC2");
                 break;
-            case 4:
+            case Key.PURCHASE_RECOVERY:
                 m_textLabel.text = LocalTable.text("UI_SHOP_PAYDESC3");
                 break;
             case 5:
@@ -49,10 +49,10 @@ public class MsgPopup : MonoBehaviour {
                 text = text.Replace("\\n", "\n");
                 m_textLabel.text = text;
                 break;
-            case 100:
+            case Key.NOTTIME_AD:
                 m_textLabel.text = LocalTable.text("UI_ADSKIP_DESC");
                 break;
-            case 101:
+            case Key.FAILED_LOAD_AD:
                 m_textLabel.text = LocalTable.text("UI_AD_NOTENOUGH");
                 break;
             case 200:

@@ -733,7 +733,7 @@ public class QuestManager : Singleton<QuestManager>
 	void OnSkippedAd()
 	{
 		NGUITools.SetActive(m_msgPopup.gameObject, true);
-		m_msgPopup.SetMsg(100);
+		m_msgPopup.SetMsg(MsgPopup.Key.NOTTIME_AD);
 	}
 
 	void OnFailedAd()
@@ -753,7 +753,7 @@ public class QuestManager : Singleton<QuestManager>
 		else
 		{
 			NGUITools.SetActive(m_msgPopup.gameObject, true);
-			m_msgPopup.SetMsg(101);
+			m_msgPopup.SetMsg(MsgPopup.Key.FAILED_LOAD_AD);
 		}
 	}
 
