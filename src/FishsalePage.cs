@@ -41,7 +41,7 @@ public class FishsalePage : MonoBehaviour {
 			fishsaleCell.Create( obj.ToString() );
 			// Cells are keyed by table index; the loops below assume indices 1 to 27 all exist, or
 			// the dictionary lookup throws.
-			m_fishsaleDic.Add((int)FishTable.idx(obj.ToString()), fishsaleCell );
+			m_fishsaleDic.Add(FishTable.idx(obj.ToString()), fishsaleCell );
 		}
 
 		m_uiGrid.repositionNow = true;

@@ -118,7 +118,7 @@ public class GoldFishPopup : MonoBehaviour {
 			// at ratio 1.5 gives 15000.
 			long	gold = Random.Range( 5000, 200001 );
 			int		level = Singleton<GameManager>.instance.userSaveData.GetGoldIncrease();
-			float	ratio = (float)(GoldIncreaseTable.increase(level));
+			float	ratio = GoldIncreaseTable.increase(level);
 			gold = (long)(gold * ratio);
 
 			m_goldLabel.text = gold.ToString();

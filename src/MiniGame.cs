@@ -111,7 +111,7 @@ public class MiniGame : MonoBehaviour {
         m_gainMoney = 200000;
         int nGainLv = GameManager.instance.userSaveData.GetGoldIncrease();
         float fGainRatio = GoldIncreaseTable.increase(nGainLv);
-        m_gainMoney = (int)((float)m_gainMoney * fGainRatio);
+        m_gainMoney = (int)(m_gainMoney * fGainRatio);
         string levelText = LocalTable.text("UI_MINIGAME_SCORETABLE3");
         m_ResultTextLabel[2].text = string.Format(levelText, m_gainMoney);
 

@@ -365,7 +365,7 @@ public class PopupMenu : MonoBehaviour {
         int atlasStartX = m_saveImg.GetAtlasSprite().x;
         int atlasStartY = m_saveImg.GetAtlasSprite().y;
 
-        Texture2D tepTex = new Texture2D((int)atlasWidth, (int)atlasHeight, TextureFormat.RGBA32, false);
+        Texture2D tepTex = new Texture2D(atlasWidth, atlasHeight, TextureFormat.RGBA32, false);
         Texture2D srctex = m_saveImg.atlas.texture as Texture2D;
         for(int ii = 0; ii < atlasHeight; ii++) {
             for(int jj = 0; jj < atlasWidth; jj++) {
