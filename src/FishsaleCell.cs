@@ -45,25 +45,23 @@ public class FishsaleCell : MonoBehaviour {
 
 		m_gameManager = Singleton<GameManager>.instance;
 
-		EventDelegate.Parameter	Param1;
-		Param1 = new EventDelegate.Parameter();
-		Param1.obj = this.gameObject.GetComponent<FishsaleCell>();
-		Param1.field = "fishIdx";
-		Param1.expectedType = typeof(int);
+		EventDelegate.Parameter idxParam = new EventDelegate.Parameter();
+		idxParam.obj = this.gameObject.GetComponent<FishsaleCell>();
+		idxParam.field = "fishIdx";
+		idxParam.expectedType = typeof(int);
 
-		EventDelegate.Parameter	Param2;
-		Param2 = new EventDelegate.Parameter();
-		Param2.obj = this.gameObject.GetComponent<FishsaleCell>();
-		Param2.field = "fishCurrentPrice";
-		Param2.expectedType = typeof(long);
+		EventDelegate.Parameter priceParam = new EventDelegate.Parameter();
+		priceParam.obj = this.gameObject.GetComponent<FishsaleCell>();
+		priceParam.field = "fishCurrentPrice";
+		priceParam.expectedType = typeof(long);
 
 		// The two parameters are read by field name at click time, so the handler receives the
 		// index and the price current when tapped, not when the cell was built.
-		EventDelegate Delegate = new EventDelegate(m_gameManager, "FishSellBtn");
-		Delegate.parameters[0] = Param1;
-		Delegate.parameters[1] = Param2;
+		EventDelegate clickDelegate = new EventDelegate(m_gameManager, "FishSellBtn");
+		clickDelegate.parameters[0] = idxParam;
+		clickDelegate.parameters[1] = priceParam;
 
-		EventDelegate.Add(m_SellBtn.onClick, Delegate);
+		EventDelegate.Add(m_SellBtn.onClick, clickDelegate);
 
 		m_fishkey = fishkey;
 		m_fishIdx = FishTable.idx(fishkey);

@@ -36,8 +36,7 @@ public class FishsalePage : MonoBehaviour {
 
 			GameObject	new_obj = NGUITools.AddChild(m_scrollViewGrid, m_fishsaleCellPrefab);
 
-			FishsaleCell	fishsaleCell		;
-			fishsaleCell = new_obj.GetComponent<FishsaleCell>();
+			FishsaleCell	fishsaleCell = new_obj.GetComponent<FishsaleCell>();
 			fishsaleCell.Create( obj.ToString() );
 			// Cells are keyed by table index; the loops below assume indices 1 to 27 all exist, or
 			// the dictionary lookup throws.

@@ -2780,7 +2780,7 @@ public class GameManager : Singleton<GameManager> {
 	/// </summary>
 	private IEnumerator DisplayGoldUpdate() {
 
-		while (!(m_displayGold == userSaveData.gold))
+		while (m_displayGold != userSaveData.gold)
 		{
 			if (m_displayGold < userSaveData.gold)
 			{
@@ -2845,7 +2845,7 @@ public class GameManager : Singleton<GameManager> {
 
 	private IEnumerator DisplayDiamondUpdate() {
 		
-		while (!(m_displayDiamond == userSaveData.diamond))
+		while (m_displayDiamond != userSaveData.diamond)
 		{
 			if (m_displayDiamond < userSaveData.diamond)
 			{
@@ -2889,7 +2889,7 @@ public class GameManager : Singleton<GameManager> {
 
 	private IEnumerator DisplayBlackPearlUpdate() {
 		
-		while (!(m_displayBlackPearl == userSaveData.blackPearl))
+		while (m_displayBlackPearl != userSaveData.blackPearl)
 		{
 			if (m_displayBlackPearl < userSaveData.blackPearl)
 			{
@@ -2939,7 +2939,6 @@ public class GameManager : Singleton<GameManager> {
 	public void CheckConfirmIcon(int menu) {
 
 		bool bActive = false;
-        int i;
 		switch (menu)
         {
             case 1:
@@ -2961,7 +2960,7 @@ public class GameManager : Singleton<GameManager> {
             case 3:
                 // bActive is not reset inside the loop, so one affordable ability among 1 to 10
                 // keeps badge 0 on. Abilities at level 20 or above are not checked.
-                for (i = 1; i < 11; ++i)
+                for (int i = 1; i < 11; ++i)
                 {
                     int abilityLevel = userSaveData.GetCaptainLevel(i);
 					m_captainPage.UpdateCellIcon(i); //Conditional Characteristic Ability Upgrade Icon visible

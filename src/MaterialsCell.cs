@@ -43,37 +43,34 @@ public class MaterialsCell : MonoBehaviour {
 		m_exchangeIdx = MaterialsTable.exchangMaterialsIdx(matIdx);
 
 		// The parameters are read by name at click time, as in FishsaleCell.
-		EventDelegate.Parameter	Param1;
-		Param1 = new EventDelegate.Parameter();
-		Param1.obj = this.gameObject.GetComponent<MaterialsCell>();
-		Param1.field = "matIdx";
-		Param1.expectedType = typeof(int);
+		EventDelegate.Parameter idxParam = new EventDelegate.Parameter();
+		idxParam.obj = this.gameObject.GetComponent<MaterialsCell>();
+		idxParam.field = "matIdx";
+		idxParam.expectedType = typeof(int);
 
-		EventDelegate.Parameter	Param2;
-		Param2 = new EventDelegate.Parameter();
-		Param2.obj = this.gameObject.GetComponent<MaterialsCell>();
-		Param2.field = "matPrice";
-		Param2.expectedType = typeof(long);
+		EventDelegate.Parameter priceParam = new EventDelegate.Parameter();
+		priceParam.obj = this.gameObject.GetComponent<MaterialsCell>();
+		priceParam.field = "matPrice";
+		priceParam.expectedType = typeof(long);
 
-		EventDelegate.Parameter	Param3;
-		Param3 = new EventDelegate.Parameter();
-		Param3.obj = this.gameObject.GetComponent<MaterialsCell>();
-		Param3.field = "exchangeIdx";
-		Param3.expectedType = typeof(int);
+		EventDelegate.Parameter exchangeIdxParam = new EventDelegate.Parameter();
+		exchangeIdxParam.obj = this.gameObject.GetComponent<MaterialsCell>();
+		exchangeIdxParam.field = "exchangeIdx";
+		exchangeIdxParam.expectedType = typeof(int);
 
-		EventDelegate Delegate = new EventDelegate(m_gameManager, "MatSellBtn");
-		Delegate.parameters[0] = Param1;
-		Delegate.parameters[1] = Param2;
-		EventDelegate.Add(m_SellBtn.onClick, Delegate);
+		EventDelegate clickDelegate = new EventDelegate(m_gameManager, "MatSellBtn");
+		clickDelegate.parameters[0] = idxParam;
+		clickDelegate.parameters[1] = priceParam;
+		EventDelegate.Add(m_SellBtn.onClick, clickDelegate);
 
-		Delegate = new EventDelegate(m_gameManager, "MatExBtn");
-		Delegate.parameters[0] = Param1;
-		EventDelegate.Add(m_ExBtn.onClick, Delegate);
+		clickDelegate = new EventDelegate(m_gameManager, "MatExBtn");
+		clickDelegate.parameters[0] = idxParam;
+		EventDelegate.Add(m_ExBtn.onClick, clickDelegate);
 
 		// Exchange-all fills the next material from this one and every material below it.
-		Delegate = new EventDelegate(m_gameManager, "MatAllExBtn");
-		Delegate.parameters[0] = Param3;
-		EventDelegate.Add(m_AllExBtn.onClick, Delegate);
+		clickDelegate = new EventDelegate(m_gameManager, "MatAllExBtn");
+		clickDelegate.parameters[0] = exchangeIdxParam;
+		EventDelegate.Add(m_AllExBtn.onClick, clickDelegate);
 
 		m_matSprite.spriteName = MaterialsTable.spriteName(matIdx);
 		m_priceLabel.text = string.Format( LocalTable.text("UI_MAT_PRICE"), m_matPrice);

@@ -92,7 +92,7 @@ public class SailorCell : MonoBehaviour
 			{
 				// At max level only one gain value exists, so both hold the current level's
 				// figure.
-				materialsGain2 = materialsGain = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel);;
+				materialsGain2 = materialsGain = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel);
 				string temp = LocalTable.text("UI_SAILOR_INFO2");
 				m_upgradeNameLabel.text = string.Format(temp, materialsGain);
 			}
@@ -102,7 +102,7 @@ public class SailorCell : MonoBehaviour
 			StringBuilder sb = new StringBuilder();
 			sb.AppendFormat("{0}", LocalTable.text(SailorTable.nickName(sailorIdx)));
 			m_nameLabel.text = sb.ToString();
-			m_upgradeNameLabel.text = LocalTable.text("UI_SAILOR_RETAIN");;
+			m_upgradeNameLabel.text = LocalTable.text("UI_SAILOR_RETAIN");
 		}
 		
 		
@@ -191,7 +191,7 @@ public class SailorCell : MonoBehaviour
 		}
 		else
 		{
-			materialsGain2 = materialsGain = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel);;
+			materialsGain2 = materialsGain = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel);
 			string temp = LocalTable.text("UI_SAILOR_INFO2");
 			m_upgradeNameLabel.text = string.Format(temp, materialsGain);
 		}

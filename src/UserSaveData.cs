@@ -292,7 +292,7 @@ public class UserSaveData : SerializedMonoBehaviour
 	/// </summary>
 	public int totalLevel {
 		get {
-			return ((_shipLevel) + (_fisheryLevel) + storageLevel + (_fishnetLevel)+ (_baitLevel));
+			return _shipLevel + _fisheryLevel + storageLevel + _fishnetLevel + _baitLevel;
 		}
 	}
 
@@ -770,9 +770,9 @@ public class UserSaveData : SerializedMonoBehaviour
 	/// </summary>
 	public int GetGoldIncrease()
 	{
-		int goldIncrease = (_shipLevel) + (_fisheryLevel) + storageLevel + (_fishnetLevel) + (_baitLevel);
+		int goldIncrease = _shipLevel + _fisheryLevel + storageLevel + _fishnetLevel + _baitLevel;
 		
-		for(int i=1; i<=(_sailorCount); i++)
+		for(int i=1; i<=_sailorCount; i++)
 		{
 			goldIncrease += GetSailorLevel(i);
 		}
