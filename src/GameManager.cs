@@ -37,71 +37,71 @@ public class GameManager : Singleton<GameManager> {
 		{
 		case SystemLanguage.Korean:
 			Debug.Log("SystemLanguage.Korean");
-			GameObject docsLocalObj = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[0] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[0] );
 			m_DocsRoot.SetActive( true );
 			m_storyOff = false;
 			break;
 		case SystemLanguage.English:
 			Debug.Log("SystemLanguage.English");
-			GameObject docsLocalObj2 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[1] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[1] );
 			m_DocsRoot.SetActive( true );
 			m_storyOff = false;
 			break;
 		case SystemLanguage.Japanese:
 			Debug.Log("SystemLanguage.Japanese");
-			GameObject docsLocalObj3 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[2] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[2] );
 			m_DocsRoot.SetActive( true );
 			break;
 		case SystemLanguage.French:
 			Debug.Log("SystemLanguage.French");
-			GameObject docsLocalObj4 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[3] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[3] );
 			m_DocsRoot.SetActive( true );
 			break;
 		case SystemLanguage.Spanish:
 			Debug.Log("SystemLanguage.Spanish");
-			GameObject docsLocalObj5 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[4] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[4] );
 			m_DocsRoot.SetActive( true );
 			break;
 		case SystemLanguage.German:
 			Debug.Log("SystemLanguage.German");
-			GameObject docsLocalObj6 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[5] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[5] );
 			m_DocsRoot.SetActive( true );
 			break;
 		case SystemLanguage.Italian:
 			Debug.Log("SystemLanguage.Italian");
-			GameObject docsLocalObj7 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[6] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[6] );
 			m_DocsRoot.SetActive( true );
 			break;
 		case SystemLanguage.Chinese:
 		case SystemLanguage.ChineseSimplified:
 			Debug.Log("SystemLanguage.ChineseSimplified");
-			GameObject docsLocalObj8 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[7] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[7] );
 			m_DocsRoot.SetActive( true );
 			m_storyOff = false;
 			break;
 		case SystemLanguage.ChineseTraditional:
 			Debug.Log("SystemLanguage.ChineseTraditional");
-			GameObject docsLocalObj9 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[8] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[8] );
 			m_DocsRoot.SetActive( true );
 			m_storyOff = false;
 			break;
 		case SystemLanguage.Russian:
 			Debug.Log("SystemLanguage.Russian");
-			GameObject docsLocalObj10 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[9] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[9] );
 			m_DocsRoot.SetActive( true );
 			m_storyOff = false;
 			break;
 		default:
 			Debug.Log("SystemLanguage.default");
 			Debug.Log("Application.systemLanguage = " + Application.systemLanguage);
-			GameObject docsLocalObj11 = NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[1] );
+			NGUITools.AddChild( m_DocsRoot, m_DocsLocalObj[1] );
 			m_DocsRoot.SetActive( true );
 			m_storyOff = false;
 			break;
 		}
 
         // Touching the instance forces the TimeManager singleton to be created early.
-        TimeManager tM = Singleton<TimeManager>.instance;
+        _ = Singleton<TimeManager>.instance;
     }
 
 	/// <summary>
@@ -404,7 +404,7 @@ public class GameManager : Singleton<GameManager> {
 
 	/// <summary>
 	/// One-time setup after tables load. All pages are activated first so their components
-	/// initialize, then moved off screen by DeactiveAllPage. The order of the steps below matters:
+	/// initialize, then moved off screen by DeactivateAllPages. The order of the steps below matters:
 	/// storage, then ship and crew, then map, then offline credit.
 	/// </summary>
 	private void Init() {
@@ -459,7 +459,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 		}
 
-		DeactiveAllPage();
+		DeactivateAllPages();
 		m_fishsalePageObj.transform.localPosition = new Vector3(0, -365, 0);
 		m_currentPage = GameConfig.UiPage.Fishsale;
 		
@@ -489,12 +489,10 @@ public class GameManager : Singleton<GameManager> {
 		Debug.Log( "nPlayTimeHour = " + nPlayTimeHour);
 		if( nPlayTimeHour > 0 )
 		{
-			string key = string.Format("user_play_time_{0}", nPlayTimeHour);
-            Singleton<IGAWorksManager>.instance.Retention(key);
+            Singleton<IGAWorksManager>.instance.Retention(string.Format("user_play_time_{0}", nPlayTimeHour));
 		}
 
-		string key2 = string.Format("user_pay_money_{0}", userSaveData.purchasedMoney);
-        Singleton<IGAWorksManager>.instance.Retention(key2);
+        Singleton<IGAWorksManager>.instance.Retention(string.Format("user_pay_money_{0}", userSaveData.purchasedMoney));
 
 
 		if( Singleton<TimeManager>.instance.GetTimeState() )
@@ -696,20 +694,20 @@ public class GameManager : Singleton<GameManager> {
 			return;
 		
 		int fishnetLevel = GetItemLevel(3);
-		int nMyCount = ItemUpgradeTable.upgradeValueX(3, fishnetLevel);
-		int gainTypeMax = (int)(catchValue / nMyCount);
-		++gainTypeMax;
+		int fishTypeCount = ItemUpgradeTable.upgradeValueX(3, fishnetLevel);
+		int gainPerType = (int)(catchValue / fishTypeCount);
+		++gainPerType;
 
-		for (int i = 1; i < nMyCount+1; ++i)
+		for (int i = 1; i < fishTypeCount+1; ++i)
 		{
 			string fishKey = FishTable.key(i);
 
 			if( !m_sfxOff )
 				Singleton<SoundManager>.instance.PlaySFX(string.Format("SAILOR_BTN_{0}", Random.Range(1, 5)));
 
-			AddGoods(1, i, gainTypeMax, FishTable.spriteFilename(fishKey) );
+			AddGoods(1, i, gainPerType, FishTable.spriteFilename(fishKey) );
 			
-			if( nMyCount < 10)
+			if( fishTypeCount < 10)
 			{
 				AddGoods(1, i, 0, FishTable.spriteFilename(fishKey) );
 				AddGoods(1, i, 0, FishTable.spriteFilename(fishKey) );
@@ -1161,7 +1159,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 
 			if (m_currentPage != GameConfig.UiPage.Captain) {
-				DeactiveAllPage();
+				DeactivateAllPages();
 				m_captianPageObj.transform.localPosition = new Vector3(0, -365, 0);
 				m_currentPage = GameConfig.UiPage.Captain;
 			}
@@ -1174,7 +1172,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 
 			if (m_currentPage != GameConfig.UiPage.Ship) {
-				DeactiveAllPage();
+				DeactivateAllPages();
 				NGUITools.SetActive(m_shipPageObj, true);
 				m_shipPageObj.transform.localPosition = new Vector3(0, -365, 0);
 				m_currentPage = GameConfig.UiPage.Ship;
@@ -1188,7 +1186,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 
 			if (m_currentPage != GameConfig.UiPage.Sailor) {
-				DeactiveAllPage();
+				DeactivateAllPages();
 				m_sailorPageObj.transform.localPosition = new Vector3(0, -365, 0);
 				m_currentPage = GameConfig.UiPage.Sailor;
 			}
@@ -1201,7 +1199,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 
 			if (m_currentPage != GameConfig.UiPage.Item) {
-				DeactiveAllPage();
+				DeactivateAllPages();
 				m_goodsPageObj.transform.localPosition = new Vector3(0, -365, 0);
 				m_goodsPage.UpdateAllMat();
 				m_currentPage = GameConfig.UiPage.Item;
@@ -1215,7 +1213,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 
 			if (m_currentPage != GameConfig.UiPage.Fishsale) {
-				DeactiveAllPage();
+				DeactivateAllPages();
 				m_fishsalePageObj.transform.localPosition = new Vector3(0, -365, 0);
 				m_fishsalePage.FishPriceAllUpdate();
 				m_currentPage = GameConfig.UiPage.Fishsale;
@@ -1229,7 +1227,7 @@ public class GameManager : Singleton<GameManager> {
 			}
 
 			if (m_currentPage != GameConfig.UiPage.Materials) {
-				DeactiveAllPage();
+				DeactivateAllPages();
 				m_materialsPageObj.transform.localPosition = new Vector3(0, -365, 0);
 				m_materialsPage.MatNumberAllUpdate();
 				m_currentPage = GameConfig.UiPage.Materials;
@@ -1242,7 +1240,7 @@ public class GameManager : Singleton<GameManager> {
 	/// Pages are hidden by moving them to x = -2000, so they stay active and keep updating. Only
 	/// the ship page is actually deactivated.
 	/// </summary>
-	private void DeactiveAllPage() {
+	private void DeactivateAllPages() {
 		m_fishsalePageObj.transform.localPosition = new Vector3(-2000, -365, 0);
 		m_materialsPageObj.transform.localPosition = new Vector3(-2000, -365, 0);
 		m_sailorPageObj.transform.localPosition = new Vector3(-2000, -365, 0);
@@ -1454,7 +1452,7 @@ public class GameManager : Singleton<GameManager> {
 	/// <summary>
 	/// Tries to produce a target count of matIdx by chaining conversions up from material 1,
 	/// starting at 1000 and dividing by 10 on each failure until 1. Each successful pass increments
-	/// bugFix, which drives the effects and the save. Nothing lies below material 1, so for it the
+	/// passCount, which drives the effects and the save. Nothing lies below material 1, so for it the
 	/// loop does not run.
 	/// </summary>
 	private bool MatAllEx2(int matIdx) {
@@ -1466,18 +1464,18 @@ public class GameManager : Singleton<GameManager> {
 		int captainValue = CaptainUpgradeTable.valueX (10, captainLevel);
 		bool bWhile = matIdx > 1;
 		
-		int lastCount = 0;
-		int bugFix = 0;
+		int failReason = 0;
+		int passCount = 0;
 		for (int idx = 0 ; idx < 16 ; ++ idx)
 		{
 			bChange[idx] = false;
 		}
 
-		int iTestValue = 1000;
+		int targetCount = 1000;
 
 		while(bWhile)
 		{
-			long KangeGold = 0;
+			long totalFee = 0;
 			bool bComplete = true;
 			
 			for (int idx = 0 ; idx < 16 ; ++ idx)
@@ -1485,31 +1483,31 @@ public class GameManager : Singleton<GameManager> {
 				mulCount[idx] = 0;
 			}
 			
-			mulCount[matIdx] = iTestValue;
+			mulCount[matIdx] = targetCount;
 			
 			for (int idx = matIdx - 1 ; idx > 0 ; -- idx)
 			{
 				int mulValue = MaterialsTable.exchangingRate(idx) * mulCount[idx+1];
-				int nTemp = mulValue - m_materialsList[idx];
-				if (nTemp <= 0)
+				int shortage = mulValue - m_materialsList[idx];
+				if (shortage <= 0)
 				{
 					long nValue = MaterialsTable.exchangingGold(idx);
 					
 					int reducePrice = (int) (nValue / 100f * captainValue);
 					nValue -= reducePrice;
 					
-					KangeGold += (nValue * mulCount[idx+1]);
+					totalFee += (nValue * mulCount[idx+1]);
 					
-					if(userSaveData.gold < KangeGold)
+					if(userSaveData.gold < totalFee)
 					{
-						lastCount = 1;
+						failReason = 1;
 						idx = 0;
 						bComplete = false;
 						
-						if (iTestValue <= 1)
+						if (targetCount <= 1)
 							bWhile = false;
 						else
-							iTestValue = iTestValue / 10;
+							targetCount = targetCount / 10;
 					}
 					else
 					{
@@ -1522,36 +1520,36 @@ public class GameManager : Singleton<GameManager> {
 				}
 				else
 				{
-					mulCount[idx] = nTemp;
+					mulCount[idx] = shortage;
 
 					long nValue = MaterialsTable.exchangingGold(idx);
 					
 					int reducePrice = (int) (nValue / 100f * captainValue);
 					nValue -= reducePrice;
 					
-					KangeGold += (nValue * mulCount[idx+1]);
+					totalFee += (nValue * mulCount[idx+1]);
 					
-					if(userSaveData.gold < KangeGold)
+					if(userSaveData.gold < totalFee)
 					{
-						lastCount = 1;
+						failReason = 1;
 						idx = 0;
 						bComplete = false;
 
-						if (iTestValue <= 1)
+						if (targetCount <= 1)
 							bWhile = false;
 						else
-							iTestValue = iTestValue / 10;
+							targetCount = targetCount / 10;
 					}
 					
 					if (idx == 1) {
-						lastCount = 2;
+						failReason = 2;
 						idx = 0;
 						bComplete = false;
 
-						if (iTestValue <= 1)
+						if (targetCount <= 1)
 							bWhile = false;
 						else
-							iTestValue = iTestValue / 10;
+							targetCount = targetCount / 10;
 					}
 				}
 			}
@@ -1580,13 +1578,13 @@ public class GameManager : Singleton<GameManager> {
 							}
 							else
 							{
-								lastCount = 1;
+								failReason = 1;
 								idx = matIdx;
 
-								if (iTestValue <= 1)
+								if (targetCount <= 1)
 									bWhile = false;
 								else
-									iTestValue = iTestValue / 10;
+									targetCount = targetCount / 10;
 							}
 						}
 					}
@@ -1594,12 +1592,12 @@ public class GameManager : Singleton<GameManager> {
 			}
 
 			if (bComplete && bWhile)
-				++bugFix;
+				++passCount;
 		}
 		
-		Debug.Log("loopCnt = " + bugFix);
+		Debug.Log("loopCnt = " + passCount);
 
-		if (bugFix > 0)
+		if (passCount > 0)
 		{
 			for (int idx = 1 ; idx < matIdx; ++idx)
 			{
@@ -1615,7 +1613,7 @@ public class GameManager : Singleton<GameManager> {
 		}
 		else
 		{
-			if (lastCount == 1) {
+			if (failReason == 1) {
 				if( !m_sfxOff )
 					Singleton<SoundManager>.instance.PlaySFX("STORAGE_FULL");
 
@@ -1911,15 +1909,15 @@ public class GameManager : Singleton<GameManager> {
 	/// The captain level shown is the sum of abilities 1 to 11.
 	/// </summary>
 	private int UpdateCaptainLabel() {
-		int tempValue = 0;
+		int totalLevel = 0;
 		for (int idx = 1 ; idx < 12 ; ++idx)
 		{
-			tempValue += userSaveData.GetCaptainLevel (idx);
+			totalLevel += userSaveData.GetCaptainLevel (idx);
 		}
 		
-		m_menuRoot.m_CaptainLabel.text = string.Format("LV.{0}", tempValue);
+		m_menuRoot.m_CaptainLabel.text = string.Format("LV.{0}", totalLevel);
 
-		return tempValue;
+		return totalLevel;
 	}
 
 	private void UpdateShipLevelLabel() {
@@ -2116,13 +2114,13 @@ public class GameManager : Singleton<GameManager> {
 				userSaveData.SaveData();
 				UpdateUserBlackPearl ();
 				m_captainPage.UpdateCell (abilityIdx);
-				int tempLevel = UpdateCaptainLabel ();
+				int captainTotalLevel = UpdateCaptainLabel ();
 
-				string strTemp = string.Format("abilityIdx_{0}_level_{1}", abilityIdx, abilityLevel + 1);
-				Singleton<IGAWorksManager>.instance.Retention(strTemp);
+				string retentionKey = string.Format("abilityIdx_{0}_level_{1}", abilityIdx, abilityLevel + 1);
+				Singleton<IGAWorksManager>.instance.Retention(retentionKey);
 
-				strTemp = string.Format("captain_level_{0}", tempLevel);
-				Singleton<IGAWorksManager>.instance.Retention(strTemp);
+				retentionKey = string.Format("captain_level_{0}", captainTotalLevel);
+				Singleton<IGAWorksManager>.instance.Retention(retentionKey);
 
 				if( !m_sfxOff )
 					Singleton<SoundManager>.instance.PlaySFX("UPGRADE");

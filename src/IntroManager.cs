@@ -90,7 +90,7 @@ public class IntroManager : Singleton<IntroManager> {
 			break;
 		}
 
-		TimeManager	_timeMgr = Singleton<TimeManager>.instance;
+		_ = Singleton<TimeManager>.instance;
 
 		m_loadingLabel.text = "START LOADING..";
 		m_slider.value = 0.1f;

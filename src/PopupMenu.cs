@@ -116,17 +116,15 @@ public class PopupMenu : MonoBehaviour {
         GooglePlaySavedGamesManager.ActionGameSaveLoaded += OnGameSaveLoaded;
         GooglePlaySavedGamesManager.ActionConflict += OnConflict;
 
-        // The names are swapped but the keys are right: BGMVolume drives the music label and
-        // SFXVolume the sound label.
-        float sfxOn = PlayerPrefs.GetFloat("BGMVolume", 1.0f);
-        if(sfxOn > 0) {
+        float bgmOn = PlayerPrefs.GetFloat("BGMVolume", 1.0f);
+        if(bgmOn > 0) {
             // The button shows the action it will take, so OFF when the sound is currently on.
             m_bgmBtnLabel.text = LocalTable.text("BT_OFF_TEXT");
         } else {
             m_bgmBtnLabel.text = LocalTable.text("BT_ON_TEXT");
         }
-        float bgmOn = PlayerPrefs.GetFloat("SFXVolume", 1.0f);
-        if(bgmOn > 0) {
+        float sfxOn = PlayerPrefs.GetFloat("SFXVolume", 1.0f);
+        if(sfxOn > 0) {
             m_sfxBtnLabel.text = LocalTable.text("BT_OFF_TEXT");
         } else {
             m_sfxBtnLabel.text = LocalTable.text("BT_ON_TEXT");
@@ -365,7 +363,7 @@ public class PopupMenu : MonoBehaviour {
         int atlasStartX = m_saveImg.GetAtlasSprite().x;
         int atlasStartY = m_saveImg.GetAtlasSprite().y;
 
-        Texture2D tepTex = new Texture2D(atlasWidth, atlasHeight, TextureFormat.RGBA32, false);
+        Texture2D coverTex = new Texture2D(atlasWidth, atlasHeight, TextureFormat.RGBA32, false);
         Texture2D srctex = m_saveImg.atlas.texture as Texture2D;
         for(int ii = 0; ii < atlasHeight; ii++) {
             for(int jj = 0; jj < atlasWidth; jj++) {
@@ -373,20 +371,20 @@ public class PopupMenu : MonoBehaviour {
                 // is flipped. Example: a 1024-high texture with a sprite at y=100 and height 50
                 // starts at row 1024-150=874.
                 Color c = srctex.GetPixel(jj + atlasStartX, ii + (m_saveImg.mainTexture.height - (atlasHeight + atlasStartY)));
-                tepTex.SetPixel(jj, ii, c);
+                coverTex.SetPixel(jj, ii, c);
             }
         }
 
-        long TotalPlayedTime = Singleton<GameManager>.instance.userSaveData.userPlayTime;
+        long totalPlayedTime = Singleton<GameManager>.instance.userSaveData.userPlayTime;
         string currentSaveName = "AOS_Fishermen";
         string description = System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
         // Subscribed here, not in Open, and removed in OnGameSaveResult, so each save listens for
         // exactly one result.
         GooglePlaySavedGamesManager.ActionGameSaveResult += OnGameSaveResult;
         string saveJson = Singleton<GameManager>.instance.userSaveData.GetDataJson();
-        GooglePlaySavedGamesManager.Instance.CreateNewSnapshot(currentSaveName, description, tepTex, saveJson, TotalPlayedTime);
+        GooglePlaySavedGamesManager.Instance.CreateNewSnapshot(currentSaveName, description, coverTex, saveJson, totalPlayedTime);
         // The cover texture is destroyed right after CreateNewSnapshot returns.
-        Destroy(tepTex);
+        Destroy(coverTex);
     }
 
     void OnNewGameSaveRequest() {
