@@ -83,13 +83,13 @@ public class AchievementsCell : MonoBehaviour
 
 		case 13: case 14: case 15:
 			long goalGoldFish = AchievementsTable.goal(m_idx);
-			long curretnGoldFish = m_gameManager.userSaveData.record_goldfishCount;
-			if(curretnGoldFish >= goalGoldFish)
+			long currentGoldFish = m_gameManager.userSaveData.record_goldfishCount;
+			if(currentGoldFish >= goalGoldFish)
 			{
-				curretnGoldFish = goalGoldFish;
+				currentGoldFish = goalGoldFish;
 				OnGoal();
 			}
-			m_goalLabel.text = string.Format("{0} / {1}", curretnGoldFish, AchievementsTable.goal(m_idx));
+			m_goalLabel.text = string.Format("{0} / {1}", currentGoldFish, AchievementsTable.goal(m_idx));
 			break;
 
 		case 16:

@@ -25,7 +25,7 @@ public class FishsaleCell : MonoBehaviour {
 	public UILabel	m_priceDownLabel;
 	public UILabel	m_goldLabel;
 
-	bool			m_goldFish = true;
+	bool			m_priceInGold = true;
 	
 	long			m_fishBasePrice;
 	long			m_fishPriceRange;
@@ -73,7 +73,7 @@ public class FishsaleCell : MonoBehaviour {
 		// Type 2 fish are always priced in gold even when their gold table value is 0; every other
 		// fish with no gold price is priced in diamonds.
 		if (FishTable.gold(m_fishkey) == 0 && m_fishType != 2) {
-			m_goldFish = false;
+			m_priceInGold = false;
 			m_goldSprite.spriteName = "ui_icon_jem";
 		} else {
 			m_goldSprite.spriteName = "ui_icon_gold";
@@ -99,7 +99,7 @@ public class FishsaleCell : MonoBehaviour {
 		int	level = m_gameManager.userSaveData.GetCaptainLevel(6);
 
 		if (m_abilityLevel != level) {
-			if (m_goldFish == true) {
+			if (m_priceInGold == true) {
 				m_fishBasePrice = FishTable.gold( m_fishkey );
 			} else {
 				m_fishBasePrice = FishTable.diamond( m_fishkey );

@@ -32,15 +32,15 @@ public class FishsalePage : MonoBehaviour {
 
 		ArrayList	list = FishTable.keylist();
 
-		foreach (var obj in list) {
+		foreach (var fishKey in list) {
 
-			GameObject	new_obj = NGUITools.AddChild(m_scrollViewGrid, m_fishsaleCellPrefab);
+			GameObject	cellObj = NGUITools.AddChild(m_scrollViewGrid, m_fishsaleCellPrefab);
 
-			FishsaleCell	fishsaleCell = new_obj.GetComponent<FishsaleCell>();
-			fishsaleCell.Create( obj.ToString() );
+			FishsaleCell	fishsaleCell = cellObj.GetComponent<FishsaleCell>();
+			fishsaleCell.Create( fishKey.ToString() );
 			// Cells are keyed by table index; the loops below assume indices 1 to 27 all exist, or
 			// the dictionary lookup throws.
-			m_fishsaleDic.Add(FishTable.idx(obj.ToString()), fishsaleCell );
+			m_fishsaleDic.Add(FishTable.idx(fishKey.ToString()), fishsaleCell );
 		}
 
 		m_uiGrid.repositionNow = true;

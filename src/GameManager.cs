@@ -363,9 +363,9 @@ public class GameManager : Singleton<GameManager> {
 					}
 
 					// 보상 타입
-					long nGap2 = Singleton<TimeManager>.instance.GetOnlineTime() - Singleton<GameManager>.instance.userSaveData.dailyRewardTime;
+					long nDailyGap = Singleton<TimeManager>.instance.GetOnlineTime() - Singleton<GameManager>.instance.userSaveData.dailyRewardTime;
 					// The daily reward uses a 24 h window: 86,400,000 ms since dailyRewardTime.
-					nLeftTime = (int)((24 * 60 * 60 * 1000 - nGap2) / 1000);
+					nLeftTime = (int)((24 * 60 * 60 * 1000 - nDailyGap) / 1000);
 
 					if( nLeftTime < 0 )
 					{
@@ -736,8 +736,7 @@ public class GameManager : Singleton<GameManager> {
 
 		if( !fishObj.activeSelf )
 		{
-			Vector3 tempV = new Vector3(-294 + Random.Range(0, 583), -165 + Random.Range(0,74), 0);
-			fishObj.transform.localPosition = tempV;
+			fishObj.transform.localPosition = new Vector3(-294 + Random.Range(0, 583), -165 + Random.Range(0,74), 0);
 			NGUITools.SetActive( fishObj, true);
 			
 			GameObject fishInner = fishObj.transform.GetChild(0).gameObject;
@@ -1099,8 +1098,8 @@ public class GameManager : Singleton<GameManager> {
 						GameObject root = shipData.BigSeat[idx].transform.GetChild(0).gameObject;
 						if (root)
 						{
-							BigHero sailor = root.GetComponent<BigHero>();
-							sailor.InitLevels();
+							BigHero hero = root.GetComponent<BigHero>();
+							hero.InitLevels();
 						}
 					}
 				}

@@ -186,8 +186,7 @@ public class IntroManager : Singleton<IntroManager> {
 		m_loadingLabel.text = "3. SOUND LOAD..";
 		m_slider.value = 0.8f;
 
-		SoundManager	soundMgr = Singleton<SoundManager>.instance;
-		soundMgr.AllStopLoopSFX();
+		Singleton<SoundManager>.instance.AllStopLoopSFX();
 		
 		yield return new WaitForEndOfFrame();
 		
@@ -223,9 +222,9 @@ public class IntroManager : Singleton<IntroManager> {
 				// Sign-in is tried on the very first run, and again only if an earlier attempt
 				// succeeded. Once a first attempt has failed, sign-in is skipped on every later
 				// run.
-				int	nGPlogin		= PlayerPrefs.GetInt("TryFirstGPLogin", 0 );
-				int nGPlogintemp	= PlayerPrefs.GetInt("BeCameGPLogin", 0 );
-				if( nGPlogin == 0 || ( nGPlogin == 1 && nGPlogintemp == 1 ) )
+				int	triedFirstGPLogin		= PlayerPrefs.GetInt("TryFirstGPLogin", 0 );
+				int becameGPLogin	= PlayerPrefs.GetInt("BeCameGPLogin", 0 );
+				if( triedFirstGPLogin == 0 || ( triedFirstGPLogin == 1 && becameGPLogin == 1 ) )
 				{
 					PlayerPrefs.SetInt("TryFirstGPLogin", 1 ); // 한번 로그인 하면 바로 시작해도 되도록 숫자 증가
 					GooglePlayConnection.Instance.Connect();

@@ -261,16 +261,16 @@ public class Pet : MonoBehaviour
             // Time is printed as mm:ss from whole seconds, e.g. 125 gives 02:05.
             builder.AppendFormat("Lv.{0} {1} ({2:00}:{3:00})\n", m_gameManager.userSaveData.GetPetLevel(m_petIdx), LocalTable.text(PetListTable.petName(m_petIdx)), ((int)m_productTime / 60), ((int)m_productTime % 60));
 
-            int GainNumber = PetUpgradeTable.valueX(m_petIdx, petLevel); // 펫 데이터별 획득 수량 
+            int gainNumber = PetUpgradeTable.valueX(m_petIdx, petLevel); // 펫 데이터별 획득 수량 
             if (m_petIdx == 4)
             {
                 int increaseLv = Singleton<GameManager>.instance.userSaveData.GetGoldIncrease();
                 float increaseValue = GoldIncreaseTable.increase(increaseLv);
-                GainNumber = (int)(GainNumber * increaseValue);
+                gainNumber = (int)(gainNumber * increaseValue);
             }
             string text = LocalTable.text(string.Format("PET{0}_INFO2", m_petIdx));
             // The localized format takes {0} as the gain amount and {1} as production minutes.
-            builder.AppendFormat(text, GainNumber, PetUpgradeTable.valueY(m_petIdx, petLevel));
+            builder.AppendFormat(text, gainNumber, PetUpgradeTable.valueY(m_petIdx, petLevel));
 
             m_TimeLabel.text = builder.ToString();
             if (m_textTime < 0)
@@ -295,11 +295,11 @@ public class Pet : MonoBehaviour
                 }
                 m_gameManager.AddMaterialsNumber(1, m_GainNumber);
 
-                GameObject label1 = NGUITools.AddChild(gameObject, m_gainPrefab);
-                GameObject Child1 = label1.transform.GetChild(0).gameObject;
-                RouletteEffect effect1 = Child1.GetComponent<RouletteEffect>();
-                label1.transform.localPosition = new Vector3(0, 60);
-                label1.transform.localScale = new Vector3(0.8f, 0.8f);
+                GameObject gainObj1 = NGUITools.AddChild(gameObject, m_gainPrefab);
+                GameObject gainChildObj1 = gainObj1.transform.GetChild(0).gameObject;
+                RouletteEffect effect1 = gainChildObj1.GetComponent<RouletteEffect>();
+                gainObj1.transform.localPosition = new Vector3(0, 60);
+                gainObj1.transform.localScale = new Vector3(0.8f, 0.8f);
                 // The first SetGain argument picks the effect icon; note it does not match
                 // m_petIdx (gold uses 1, materials 4).
                 effect1.SetGain(4, m_GainNumber);
@@ -308,33 +308,33 @@ public class Pet : MonoBehaviour
             case 2:
                 m_gameManager.ChangeUserDiamond(m_GainNumber);
 
-                GameObject label2 = NGUITools.AddChild(gameObject, m_gainPrefab);
-                GameObject Child2 = label2.transform.GetChild(0).gameObject;
-                RouletteEffect effect2 = Child2.GetComponent<RouletteEffect>();
-                label2.transform.localPosition = new Vector3(20, 50);
-                label2.transform.localScale = new Vector3(0.8f, 0.8f);
+                GameObject gainObj2 = NGUITools.AddChild(gameObject, m_gainPrefab);
+                GameObject gainChildObj2 = gainObj2.transform.GetChild(0).gameObject;
+                RouletteEffect effect2 = gainChildObj2.GetComponent<RouletteEffect>();
+                gainObj2.transform.localPosition = new Vector3(20, 50);
+                gainObj2.transform.localScale = new Vector3(0.8f, 0.8f);
                 effect2.SetGain(2, m_GainNumber);
                 break;
 
             case 3:
                 m_gameManager.ChangeUserBlackPearl(m_GainNumber);
 
-                GameObject label3 = NGUITools.AddChild(gameObject, m_gainPrefab);
-                GameObject Child3 = label3.transform.GetChild(0).gameObject;
-                RouletteEffect effect3 = Child3.GetComponent<RouletteEffect>();
-                label3.transform.localPosition = new Vector3(0, 80);
-                label3.transform.localScale = new Vector3(0.8f, 0.8f);
+                GameObject gainObj3 = NGUITools.AddChild(gameObject, m_gainPrefab);
+                GameObject gainChildObj3 = gainObj3.transform.GetChild(0).gameObject;
+                RouletteEffect effect3 = gainChildObj3.GetComponent<RouletteEffect>();
+                gainObj3.transform.localPosition = new Vector3(0, 80);
+                gainObj3.transform.localScale = new Vector3(0.8f, 0.8f);
                 effect3.SetGain(3, m_GainNumber);
                 break;
 
             case 4:
                 m_gameManager.ChangeUserGold(m_GainNumber);
 
-                GameObject label4 = NGUITools.AddChild(gameObject, m_gainPrefab);
-                GameObject Child4 = label4.transform.GetChild(0).gameObject;
-                RouletteEffect effect4 = Child4.GetComponent<RouletteEffect>();
-                label4.transform.localPosition = new Vector3(-60, -20);
-                label4.transform.localScale = new Vector3(0.8f, 0.8f);
+                GameObject gainObj4 = NGUITools.AddChild(gameObject, m_gainPrefab);
+                GameObject gainChildObj4 = gainObj4.transform.GetChild(0).gameObject;
+                RouletteEffect effect4 = gainChildObj4.GetComponent<RouletteEffect>();
+                gainObj4.transform.localPosition = new Vector3(-60, -20);
+                gainObj4.transform.localScale = new Vector3(0.8f, 0.8f);
                 effect4.SetGain(1, m_GainNumber);
                 break;
         }

@@ -13,8 +13,6 @@ public class PetCreator : Singleton<PetCreator>
     /// </summary>
     public GameObject CreatePet(GameObject root, int petNumber)
     {
-        GameObject pet =NGUITools.AddChild(root, m_PetPrefabList[petNumber]);
-        
-        return pet;
+        return NGUITools.AddChild(root, m_PetPrefabList[petNumber]);
     }
 }

@@ -24,8 +24,8 @@ public class QuestManager : Singleton<QuestManager>
 
 	bool m_questComplete;
 
-	int m_questIdx;
-	int m_questQty;
+	int m_questFishIdx;
+	int m_questFishQty;
 
 	// 획득
 	[SerializeField] GameObject m_gainEffectRoot;
@@ -186,11 +186,11 @@ public class QuestManager : Singleton<QuestManager>
 				int captainLevel = m_gameManager.userSaveData.GetCaptainLevel(7);
 				int captainValueX = CaptainUpgradeTable.valueX(7, captainLevel);
 
-				// (ValueAt the end / (1,000 + ValueAt the end)) * 100%
-				float captainTotalValue = ((200.0f + captainValueX) / (1000.0f + (200.0f + captainValueX))) * 100.0f;
-				float tempRandom = UnityEngine.Random.Range(0.0f, 100.0f);
+				// Chance in percent: v / (1000 + v) * 100, where v = 200 + X.
+				float goldFishChance = ((200.0f + captainValueX) / (1000.0f + (200.0f + captainValueX))) * 100.0f;
+				float roll = UnityEngine.Random.Range(0.0f, 100.0f);
 
-				if (tempRandom <= captainTotalValue)
+				if (roll <= goldFishChance)
 				{
 					// The int overload excludes its upper bound, so the weight is 300 to 500.
 					m_gameManager.GoldFishEventSignal(UnityEngine.Random.Range(300, 501));
@@ -216,12 +216,12 @@ public class QuestManager : Singleton<QuestManager>
 					// 시간 표시
 					StringBuilder sb = new StringBuilder();
 					// The value is split into h:m:s. For example, 3725 gives 01:02:05.
-					int tempH = leftTime / 60 / 60;
-					leftTime -= tempH * 60 * 60;
-					int tempM = leftTime / 60;
-					leftTime -= tempM * 60;
-					int tempS = leftTime;
-					sb.AppendFormat("{0:00}:{1:00}:{2:00}", tempH, tempM, tempS);
+					int hours = leftTime / 60 / 60;
+					leftTime -= hours * 60 * 60;
+					int minutes = leftTime / 60;
+					leftTime -= minutes * 60;
+					int seconds = leftTime;
+					sb.AppendFormat("{0:00}:{1:00}:{2:00}", hours, minutes, seconds);
 					m_saleBtnLabel.text = sb.ToString();
 				}
 				else
@@ -361,7 +361,7 @@ public class QuestManager : Singleton<QuestManager>
 		NGUITools.SetActive(m_questPopupObj, true);
 
 		// 내가 가진 fish의 수 저장 => 퀘스트팝업만 여는 상황인지 체크하는 역할
-		int tempFishNum = 0;
+		int ownedFishNum = 0;
 
 		// 클리어할 퀘스트가 없는 상태라면
 		if (m_gameManager.userSaveData.questFishIdx == 0)
@@ -371,9 +371,9 @@ public class QuestManager : Singleton<QuestManager>
 		// 클리어할 퀘스트가 있는 상태라면
 		else
 		{
-			tempFishNum = m_gameManager.GetFishNumber(m_gameManager.userSaveData.questFishIdx);
+			ownedFishNum = m_gameManager.GetFishNumber(m_gameManager.userSaveData.questFishIdx);
 
-			if (tempFishNum >= m_gameManager.userSaveData.questFishQty)
+			if (ownedFishNum >= m_gameManager.userSaveData.questFishQty)
 			{
 				m_questComplete = true;
 			}
@@ -395,9 +395,9 @@ public class QuestManager : Singleton<QuestManager>
 				NGUITools.SetActive(m_questPopup.m_quest2Label.gameObject, true);
 			}
 
-			string tempFishKey = FishTable.key(m_gameManager.userSaveData.questFishIdx);
-			m_questPopup.m_fishSprite.spriteName = FishTable.spriteFilename(tempFishKey);
-			m_questPopup.m_fishLabel.text = string.Format("{0}\r\n{1}/{2}", LocalTable.text(FishTable.fishname(tempFishKey)), tempFishNum, m_gameManager.userSaveData.questFishQty);
+			string fishKey = FishTable.key(m_gameManager.userSaveData.questFishIdx);
+			m_questPopup.m_fishSprite.spriteName = FishTable.spriteFilename(fishKey);
+			m_questPopup.m_fishLabel.text = string.Format("{0}\r\n{1}/{2}", LocalTable.text(FishTable.fishname(fishKey)), ownedFishNum, m_gameManager.userSaveData.questFishQty);
 
 			if (m_questPopup.m_requestBtn.activeSelf)
 			{
@@ -434,12 +434,12 @@ public class QuestManager : Singleton<QuestManager>
 			{
 				// 새로운 퀘스트 생성
 				int fishItemLevel = m_gameManager.GetItemLevel(3);					// 물고기를 잡는 선원
-				int fishItemLevelMax = ItemUpgradeTable.upgradeValueX(3, fishItemLevel);		// 잡고 있는 물고기 index 까지
-				int fishItemLevelMin = fishItemLevelMax - 4;								// ValueX - 4
+				int maxFishIdx = ItemUpgradeTable.upgradeValueX(3, fishItemLevel);		// 잡고 있는 물고기 index 까지
+				int minFishIdx = maxFishIdx - 4;								// ValueX - 4
 
-				if (fishItemLevelMin < 1)
+				if (minFishIdx < 1)
 				{
-					fishItemLevelMin = 1;
+					minFishIdx = 1;
 				}
 
 				int heroCount = m_gameManager.userSaveData.GetHeroCount();
@@ -456,15 +456,14 @@ public class QuestManager : Singleton<QuestManager>
 				}
 
 				// The int overload excludes the top value, hence +1.
-				m_questIdx = Random.Range(fishItemLevelMin, fishItemLevelMax + 1);
+				m_questFishIdx = Random.Range(minFishIdx, maxFishIdx + 1);
 
 				// 량 => n+5 : n+10
-				m_questQty = Random.Range(m_gameManager.userSaveData.questFishQty + addNum + 5, m_gameManager.userSaveData.questFishQty + addNum + 11);
+				m_questFishQty = Random.Range(m_gameManager.userSaveData.questFishQty + addNum + 5, m_gameManager.userSaveData.questFishQty + addNum + 11);
 
-				string tempFishKey = FishTable.key(m_questIdx);
-				m_questPopup.m_fishSprite.spriteName = FishTable.spriteFilename(tempFishKey);
-				string tempFormat = LocalTable.text("UI_FISH_AMOUNT");
-				m_questPopup.m_fishLabel.text = string.Format(tempFormat, LocalTable.text(FishTable.fishname(tempFishKey)), m_questQty);
+				string fishKey = FishTable.key(m_questFishIdx);
+				m_questPopup.m_fishSprite.spriteName = FishTable.spriteFilename(fishKey);
+				m_questPopup.m_fishLabel.text = string.Format(LocalTable.text("UI_FISH_AMOUNT"), LocalTable.text(FishTable.fishname(fishKey)), m_questFishQty);
 
 				if (!m_questPopup.m_requestBtn.activeSelf)
 				{
@@ -483,9 +482,9 @@ public class QuestManager : Singleton<QuestManager>
 			}
 			else
 			{
-				string tempFishKey = FishTable.key(m_gameManager.userSaveData.questFishIdx);
-				m_questPopup.m_fishSprite.spriteName = FishTable.spriteFilename(tempFishKey);
-				m_questPopup.m_fishLabel.text = string.Format("{0}\r\n{1}/{2}", LocalTable.text(FishTable.fishname(tempFishKey)), tempFishNum, m_gameManager.userSaveData.questFishQty);
+				string fishKey = FishTable.key(m_gameManager.userSaveData.questFishIdx);
+				m_questPopup.m_fishSprite.spriteName = FishTable.spriteFilename(fishKey);
+				m_questPopup.m_fishLabel.text = string.Format("{0}\r\n{1}/{2}", LocalTable.text(FishTable.fishname(fishKey)), ownedFishNum, m_gameManager.userSaveData.questFishQty);
 
 				if (m_questPopup.m_requestBtn.activeSelf)
 				{
@@ -514,8 +513,8 @@ public class QuestManager : Singleton<QuestManager>
 		}
 
 		// save
-		m_gameManager.userSaveData.questFishIdx = m_questIdx;
-		m_gameManager.userSaveData.questFishQty = m_questQty;
+		m_gameManager.userSaveData.questFishIdx = m_questFishIdx;
+		m_gameManager.userSaveData.questFishQty = m_questFishQty;
 		m_gameManager.userSaveData.SaveData();
 
 		m_gameManager.FishQuestIcon();
@@ -551,8 +550,8 @@ public class QuestManager : Singleton<QuestManager>
 
 		if (m_gameManager.GetFishNumber(m_gameManager.userSaveData.questFishIdx) >= m_gameManager.userSaveData.questFishQty)
 		{
-			long tempBonus = 0;
-			float questGainTemp = 2.0f;
+			long rewardGold = 0;
+			float rewardRate = 2.0f;
 
 			int captainLevel = m_gameManager.userSaveData.GetCaptainLevel(8);
 			int captainValueX = CaptainUpgradeTable.valueX(8, captainLevel);
@@ -563,10 +562,10 @@ public class QuestManager : Singleton<QuestManager>
 
 			// The reward is price × 2 × quantity, plus the captain-8 percent. For example, a price
 			// of 10, quantity 15 and X = 20 gives 300 + 60 = 360.
-			tempBonus = (long)(curFishPrice * questGainTemp) * m_gameManager.userSaveData.questFishQty;
-			tempBonus += (long)(tempBonus * (captainValueX / 100.0f));
+			rewardGold = (long)(curFishPrice * rewardRate) * m_gameManager.userSaveData.questFishQty;
+			rewardGold += (long)(rewardGold * (captainValueX / 100.0f));
 
-			m_gameManager.ChangeUserGold(tempBonus);
+			m_gameManager.ChangeUserGold(rewardGold);
 
 			m_gameManager.userSaveData.questFishIdx = 0;
 			m_gameManager.SaveStorageData();
@@ -578,8 +577,8 @@ public class QuestManager : Singleton<QuestManager>
 
 			GameObject gainObj = NGUITools.AddChild(m_gainEffectRoot, m_gainPrefab);
 			GameObject gainChildObj = gainObj.transform.GetChild(0).gameObject;
-			GoldGainEffect temp = gainChildObj.GetComponent<GoldGainEffect>();
-			temp.SetGold(tempBonus);
+			GoldGainEffect gainEffect = gainChildObj.GetComponent<GoldGainEffect>();
+			gainEffect.SetGold(rewardGold);
 
 			if (!m_gameManager.m_sfxOff)
 			{
@@ -660,18 +659,18 @@ public class QuestManager : Singleton<QuestManager>
 
 		if (m_gameManager.GetFishNumber(m_gameManager.userSaveData.questFishIdx) >= m_gameManager.userSaveData.questFishQty)
 		{
-			long tempBonus = 0;
-			float questGainTemp = 4.0f;
+			long rewardGold = 0;
+			float rewardRate = 4.0f;
 
 			int captainLevel = m_gameManager.userSaveData.GetCaptainLevel(8);
 			int captainValueX = CaptainUpgradeTable.valueX(8, captainLevel);
 
 			m_gameManager.LessFishNumber(m_gameManager.userSaveData.questFishIdx, m_gameManager.userSaveData.questFishQty);
 
-			tempBonus = (long)(curFishPrice * questGainTemp) * m_gameManager.userSaveData.questFishQty;
-			tempBonus += (long)(tempBonus * (captainValueX / 100.0f));
+			rewardGold = (long)(curFishPrice * rewardRate) * m_gameManager.userSaveData.questFishQty;
+			rewardGold += (long)(rewardGold * (captainValueX / 100.0f));
 
-			m_gameManager.ChangeUserGold(tempBonus);
+			m_gameManager.ChangeUserGold(rewardGold);
 
 			m_gameManager.userSaveData.questFishIdx = 0;
 			m_gameManager.SaveStorageData();
@@ -683,8 +682,8 @@ public class QuestManager : Singleton<QuestManager>
 
 			GameObject gainObj = NGUITools.AddChild(m_gainEffectRoot, m_gainPrefab);
 			GameObject gainChildObj = gainObj.transform.GetChild(0).gameObject;
-			GoldGainEffect temp = gainChildObj.GetComponent<GoldGainEffect>();
-			temp.SetGold(tempBonus);
+			GoldGainEffect gainEffect = gainChildObj.GetComponent<GoldGainEffect>();
+			gainEffect.SetGold(rewardGold);
 
 			if (!m_gameManager.m_sfxOff)
 			{

@@ -85,16 +85,14 @@ public class SailorCell : MonoBehaviour
 			{
 				materialsGain = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel);
 				materialsGain2 = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel + 1);
-				string temp = LocalTable.text("UI_SAILOR_INFO1");
-				m_upgradeNameLabel.text = string.Format(temp, materialsGain, materialsGain2);
+				m_upgradeNameLabel.text = string.Format(LocalTable.text("UI_SAILOR_INFO1"), materialsGain, materialsGain2);
 			}
 			else
 			{
 				// At max level only one gain value exists, so both hold the current level's
 				// figure.
 				materialsGain2 = materialsGain = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel);
-				string temp = LocalTable.text("UI_SAILOR_INFO2");
-				m_upgradeNameLabel.text = string.Format(temp, materialsGain);
+				m_upgradeNameLabel.text = string.Format(LocalTable.text("UI_SAILOR_INFO2"), materialsGain);
 			}
 		}
 		else
@@ -186,14 +184,12 @@ public class SailorCell : MonoBehaviour
 		{
 			materialsGain = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel);
 			materialsGain2 = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel + 1);
-			string temp = LocalTable.text("UI_SAILOR_INFO1");
-			m_upgradeNameLabel.text = string.Format(temp, materialsGain, materialsGain2);
+			m_upgradeNameLabel.text = string.Format(LocalTable.text("UI_SAILOR_INFO1"), materialsGain, materialsGain2);
 		}
 		else
 		{
 			materialsGain2 = materialsGain = SailorUpgradeTable.materialsGain(sailorIdx, sailorLevel);
-			string temp = LocalTable.text("UI_SAILOR_INFO2");
-			m_upgradeNameLabel.text = string.Format(temp, materialsGain);
+			m_upgradeNameLabel.text = string.Format(LocalTable.text("UI_SAILOR_INFO2"), materialsGain);
 		}
 		
 		if (m_nextLevel)

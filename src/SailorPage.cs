@@ -32,18 +32,18 @@ public class SailorPage : MonoBehaviour
 		{
 			GameObject go = NGUITools.AddChild (m_scrollViewGrid, m_SailorCellPrefab);
 			go.name = i.ToString();
-			SailorCell temp = go.GetComponent<SailorCell>();
-			temp.Create(i, userSaveData.GetSailorLevel(i), true);
-			m_sailorDic.Add(i, temp);
+			SailorCell cell = go.GetComponent<SailorCell>();
+			cell.Create(i, userSaveData.GetSailorLevel(i), true);
+			m_sailorDic.Add(i, cell);
 		}
 		// Seven is the crew limit here; below it, one extra row offers the next sailor to hire.
 		if (userSaveData.sailorCount < 7)
 		{
 			GameObject go = NGUITools.AddChild (m_scrollViewGrid, m_SailorCellPrefab);
 			go.name = "0";
-			SailorCell temp = go.GetComponent<SailorCell>();
-			temp.Create(userSaveData.sailorCount + 1, 0, false);
-			m_sailorDic.Add(userSaveData.sailorCount + 1, temp);
+			SailorCell cell = go.GetComponent<SailorCell>();
+			cell.Create(userSaveData.sailorCount + 1, 0, false);
+			m_sailorDic.Add(userSaveData.sailorCount + 1, cell);
 		}
 		
 		m_uiScrollView.ResetPosition();
@@ -55,8 +55,8 @@ public class SailorPage : MonoBehaviour
 		// Walks keys 1..Count, which works only while the keys stay contiguous from 1.
 		for (int i = 1; i < m_sailorDic.Count + 1; i++)
 		{
-			SailorCell temp = m_sailorDic[i];
-			temp.DeleteCell();
+			SailorCell cell = m_sailorDic[i];
+			cell.DeleteCell();
 		}
 		
 		m_sailorDic.Clear();
@@ -73,9 +73,9 @@ public class SailorPage : MonoBehaviour
 	{
 		if (m_sailorDic.ContainsKey(idx) == true)
 		{
-			SailorCell temp = m_sailorDic[idx];
-			temp.gameObject.name = idx.ToString();
-			temp.UpdateCell(userSaveData.GetSailorLevel(idx));
+			SailorCell cell = m_sailorDic[idx];
+			cell.gameObject.name = idx.ToString();
+			cell.UpdateCell(userSaveData.GetSailorLevel(idx));
 			
 			if (idx < 7)
 			{
@@ -96,8 +96,8 @@ public class SailorPage : MonoBehaviour
 	{
 		for (int i = 1; i < m_sailorDic.Count + 1; i++)
 		{
-			SailorCell temp = m_sailorDic[i];
-			temp.UpdateCell(userSaveData.GetSailorLevel(i));
+			SailorCell cell = m_sailorDic[i];
+			cell.UpdateCell(userSaveData.GetSailorLevel(i));
 		}
 	}
 	
@@ -105,8 +105,8 @@ public class SailorPage : MonoBehaviour
 	{
 		if (m_sailorDic.ContainsKey(idx) == true)
 		{
-			SailorCell temp = m_sailorDic[idx];
-			temp.UpdateCell(userSaveData.GetSailorLevel(idx));
+			SailorCell cell = m_sailorDic[idx];
+			cell.UpdateCell(userSaveData.GetSailorLevel(idx));
 		}
 	}
 	
@@ -115,16 +115,16 @@ public class SailorPage : MonoBehaviour
 	/// </summary>
 	public bool UpdateCellIcon()
 	{
-		bool bOK = false;
+		bool anyAffordable = false;
 		for (int i = 1; i < m_sailorDic.Count + 1; i++)
 		{
-			SailorCell temp = m_sailorDic[i];
-			if (temp.CellIconUpdate() == true)
+			SailorCell cell = m_sailorDic[i];
+			if (cell.CellIconUpdate() == true)
 			{
-				bOK = true;
+				anyAffordable = true;
 			}
 		}
 
-		return bOK;
+		return anyAffordable;
 	}
 }

@@ -14,7 +14,7 @@ public class ScenarioPage : MonoBehaviour
 	[SerializeField] GameObject m_leftBtn;
 	[SerializeField] GameObject m_rightBtn;
 	
-	private int m_portIdx = 0;
+	private int m_areaIdx = 0;
 	
 	void Start()
 	{
@@ -25,27 +25,27 @@ public class ScenarioPage : MonoBehaviour
 	{
 		// Zero means never opened; the first open jumps to the area holding record_port, e.g. port
 		// 23 opens area 3. Later opens keep the last viewed page.
-		if (m_portIdx == 0)
+		if (m_areaIdx == 0)
 		{
 			if (Singleton<GameManager>.instance.userSaveData.record_port < 11)
 			{
-				m_portIdx = (int)ScenarioPageIndex.AREA01;
+				m_areaIdx = (int)ScenarioPageIndex.AREA01;
 			}
 			else if (Singleton<GameManager>.instance.userSaveData.record_port < 21)
 			{
-				m_portIdx = (int)ScenarioPageIndex.AREA02;
+				m_areaIdx = (int)ScenarioPageIndex.AREA02;
 			}
 			else if (Singleton<GameManager>.instance.userSaveData.record_port < 31)
 			{
-				m_portIdx = (int)ScenarioPageIndex.AREA03;
+				m_areaIdx = (int)ScenarioPageIndex.AREA03;
 			}
 			else if (Singleton<GameManager>.instance.userSaveData.record_port < 41)
 			{
-				m_portIdx = (int)ScenarioPageIndex.AREA04;
+				m_areaIdx = (int)ScenarioPageIndex.AREA04;
 			}
 			else
 			{
-				m_portIdx = (int)ScenarioPageIndex.AREA05;
+				m_areaIdx = (int)ScenarioPageIndex.AREA05;
 			}
 		}
 		textReplace();
@@ -54,7 +54,7 @@ public class ScenarioPage : MonoBehaviour
 	public void textReplace()
 	{
 		// Area n covers ports (n-1)*10+1 to n*10, e.g. area 2 gives ports 11 to 20.
-		int page = (m_portIdx - 1) * 10;
+		int page = (m_areaIdx - 1) * 10;
 		StringBuilder sb = new StringBuilder();
 		
 		for (int i = 1 + page; i < 11 + page; i++)
@@ -70,22 +70,22 @@ public class ScenarioPage : MonoBehaviour
 				continue;
 			}
 			
-			string temp1 = LocalTable.text(PortTable.scenarioTitle(i));
-			if (temp1 != null)
+			string title = LocalTable.text(PortTable.scenarioTitle(i));
+			if (title != null)
 			{
-				temp1 = temp1.Replace("\\n", "\n");
+				title = title.Replace("\\n", "\n");
 			}
 
-			string temp2 = LocalTable.text(PortTable.scenarioText(i));
-			if (temp2 != null)
+			string text = LocalTable.text(PortTable.scenarioText(i));
+			if (text != null)
 			{
-				temp2 = temp2.Replace("\\n", "\n");
+				text = text.Replace("\\n", "\n");
 			}
 			// A null title or text from the table would throw here; the null checks above only
 			// skip the replacement.
-			sb.Append(temp1.ToString());
+			sb.Append(title.ToString());
 			sb.AppendLine("\n");
-			sb.Append(temp2.ToString());
+			sb.Append(text.ToString());
 			// No trailing gap after the latest reached port, so the text ends at the newest entry.
 			if (i != Singleton<GameManager>.instance.userSaveData.record_port)
 			{
@@ -94,7 +94,7 @@ public class ScenarioPage : MonoBehaviour
 		}
 		m_textLabel.text = sb.ToString();
 		
-		switch (m_portIdx)
+		switch (m_areaIdx)
 		{
 		case (int)ScenarioPageIndex.AREA01:
 			m_areaLabel.text = LocalTable.text("UI_SCENARIO_BT1");
@@ -113,7 +113,7 @@ public class ScenarioPage : MonoBehaviour
 			break;
 		}
 		
-		if (m_portIdx == (int)ScenarioPageIndex.AREA01)
+		if (m_areaIdx == (int)ScenarioPageIndex.AREA01)
 		{
 			if (m_leftBtn.activeSelf == true)
 			{
@@ -130,7 +130,7 @@ public class ScenarioPage : MonoBehaviour
 		
 		// Right arrow appears only when a later area has a reached port, e.g. area 2 with
 		// record_port 20 hides it.
-		if (m_portIdx * 10 >= Singleton<GameManager>.instance.userSaveData.record_port)
+		if (m_areaIdx * 10 >= Singleton<GameManager>.instance.userSaveData.record_port)
 		{
 			if (m_rightBtn.activeSelf == true)
 			{
@@ -151,9 +151,9 @@ public class ScenarioPage : MonoBehaviour
 	public void LeftBtn()
 	{
 		SoundManager.PlayButtonClickSound();
-		if (m_portIdx > (int)ScenarioPageIndex.AREA01)
+		if (m_areaIdx > (int)ScenarioPageIndex.AREA01)
 		{
-			m_portIdx--;
+			m_areaIdx--;
 
 			textReplace();
 		}
@@ -163,9 +163,9 @@ public class ScenarioPage : MonoBehaviour
 	{
 		SoundManager.PlayButtonClickSound();
 		
-		if (m_portIdx < (int)ScenarioPageIndex.AREA05)
+		if (m_areaIdx < (int)ScenarioPageIndex.AREA05)
 		{
-			m_portIdx++;
+			m_areaIdx++;
 
 			textReplace();
 		}

@@ -24,20 +24,20 @@ public class ScenarioPopup : MonoBehaviour
 		m_scenarioTextLabel = go.GetComponent<UILabel>();
 		m_typewriter = go.GetComponent<TypewriterEffect>();
 		
-		string temp1 = LocalTable.text(PortTable.scenarioTitle(portIdx));
-		if (temp1 != null)
+		string title = LocalTable.text(PortTable.scenarioTitle(portIdx));
+		if (title != null)
 		{
-			temp1 = temp1.Replace("\\n", "\n");
+			title = title.Replace("\\n", "\n");
 		}
 
-		string temp2 = LocalTable.text(PortTable.scenarioText(portIdx));
-		if (temp2 != null)
+		string text = LocalTable.text(PortTable.scenarioText(portIdx));
+		if (text != null)
 		{
-			temp2 = temp2.Replace("\\n", "\n");
+			text = text.Replace("\\n", "\n");
 		}
 		
-		m_scenarioTitleLabel.text = temp1;
-		m_scenarioTextLabel.text = temp2;
+		m_scenarioTitleLabel.text = title;
+		m_scenarioTextLabel.text = text;
 		m_scrollView.ResetPosition();
 
 

@@ -70,19 +70,17 @@ public class ShipCell : MonoBehaviour
 		sb.AppendFormat("LV.{0} {1}", level, LocalTable.text(ShipTable.shipName(level)));
 		m_nameLabel.text = sb.ToString();
 		
-		string temp1 = LocalTable.text("UI_SHIP_INFO1");
-		m_shipSpeedLabel.text = string.Format(temp1, ShipTable.shipSpeed(level));
+		m_shipSpeedLabel.text = string.Format(LocalTable.text("UI_SHIP_INFO1"), ShipTable.shipSpeed(level));
 		
-		string temp2 = LocalTable.text("UI_SHIP_INFO2");
-		m_fishingSpeedLabel.text = string.Format(temp2, ShipTable.fishingSpeed(level));
+		m_fishingSpeedLabel.text = string.Format(LocalTable.text("UI_SHIP_INFO2"), ShipTable.fishingSpeed(level));
 		
 		
 		m_stanbyBtnLabel.text = LocalTable.text("BT_SHIP_USING");
 		
 		m_useBtnLabel.text = LocalTable.text("BT_SHIP_INUSE");
 		
-		int idx2 = ShipTable.requireMaterialsIdx(level);
-		m_matSprite.spriteName = MaterialsTable.spriteName(idx2);
+		int matIdx = ShipTable.requireMaterialsIdx(level);
+		m_matSprite.spriteName = MaterialsTable.spriteName(matIdx);
 		
 		m_buyDiamondLabel.text = ShipTable.buyDiamond(level).ToString();
 		
@@ -156,8 +154,8 @@ public class ShipCell : MonoBehaviour
 			// plays only on that transition.
 			if (m_use == (int)ShipUseIndex.HAVE)
 			{
-				GameObject temp = NGUITools.AddChild (m_ShipBoxObj, m_levelUpPrefab);
-				temp.transform.localScale = new Vector3(1.2f, 1.2f);
+				GameObject levelUpEffect = NGUITools.AddChild (m_ShipBoxObj, m_levelUpPrefab);
+				levelUpEffect.transform.localScale = new Vector3(1.2f, 1.2f);
 			}
 			if (m_confirmIcon.activeSelf == true)
 			{
@@ -187,8 +185,8 @@ public class ShipCell : MonoBehaviour
 		case (int)ShipUseIndex.USE:
 			if (m_use == (int)ShipUseIndex.HAVE)
 			{
-				GameObject temp = NGUITools.AddChild (m_ShipBoxObj, m_levelUpPrefab);
-				temp.transform.localScale = new Vector3(1.2f, 1.2f);
+				GameObject levelUpEffect = NGUITools.AddChild (m_ShipBoxObj, m_levelUpPrefab);
+				levelUpEffect.transform.localScale = new Vector3(1.2f, 1.2f);
 			}
 			if (m_confirmIcon.activeSelf == true)
 			{
@@ -232,22 +230,22 @@ public class ShipCell : MonoBehaviour
 		int x = CaptainUpgradeTable.valueX(CaptainIndex.GOLD, level);
 		// Gold discount works as in SailorCell: price minus truncated x percent, e.g. 3000 at 10
 		// gives 2700.
-		long temp = ShipTable.buyGold(m_shipLevel) - (long)((ShipTable.buyGold(m_shipLevel) / 100f) * x);
-		m_buyGoldLabel.text = string.Format("{0:##,#}", temp);
+		long goldPrice = ShipTable.buyGold(m_shipLevel) - (long)((ShipTable.buyGold(m_shipLevel) / 100f) * x);
+		m_buyGoldLabel.text = string.Format("{0:##,#}", goldPrice);
 		
 		int level2 = m_gameManager.userSaveData.GetCaptainLevel(CaptainIndex.COLLECT);
 		int x2 = CaptainUpgradeTable.valueX(CaptainIndex.COLLECT, level2);
 		StringBuilder sb = new StringBuilder(); 
 		int have = m_gameManager.GetMaterialsNumber(idx);
-		int temp2 = ShipTable.requireMaterialsValue(m_shipLevel);
+		int matCount = ShipTable.requireMaterialsValue(m_shipLevel);
 		// The collect captain discounts materials the same way, e.g. 45 at 10 percent gives 45 - 4
 		// = 41.
-		temp2 -= (int)((temp2 / 100f) * x2);
-		sb.AppendFormat("{0}/{1}", have, temp2);
+		matCount -= (int)((matCount / 100f) * x2);
+		sb.AppendFormat("{0}/{1}", have, matCount);
 		m_buyMatLabel.text = sb.ToString();
 		
 		// Both gold and materials must cover the discounted costs before the icon shows.
-		if (m_gameManager.userSaveData.gold >= temp && m_gameManager.GetMaterialsNumber(idx) >= temp2)
+		if (m_gameManager.userSaveData.gold >= goldPrice && m_gameManager.GetMaterialsNumber(idx) >= matCount)
 		{
 			if (m_confirmIcon.activeSelf == false)
 			{

@@ -150,7 +150,7 @@ public class UserSaveData : SerializedMonoBehaviour
 	private string	_encryptKey = "REPLACE_WITH_32_CHAR_SECRET_KEY_";
 #endregion
 
-#region Properies
+#region Properties
 	public bool prologue {
 		get {
 			return _prologue;
@@ -660,8 +660,7 @@ public class UserSaveData : SerializedMonoBehaviour
 
 		Debug.Log("json = " + json.ToString());
 		
-		string ret = System.Convert.ToBase64String( easy.Crypto.encrypt(json.ToString(), _encryptKey) );
-		return ret;
+		return System.Convert.ToBase64String( easy.Crypto.encrypt(json.ToString(), _encryptKey) );
 	}
 	
 	/// <summary>
@@ -872,11 +871,11 @@ public class UserSaveData : SerializedMonoBehaviour
 		}
 	}
 	
-	public int GetMaterialsCount(int fishIdx)
+	public int GetMaterialsCount(int matIdx)
 	{
-		if(_materialsData.ContainsKey(fishIdx.ToString()))
+		if(_materialsData.ContainsKey(matIdx.ToString()))
 		{
-			return (int) _materialsData[fishIdx.ToString()];
+			return (int) _materialsData[matIdx.ToString()];
 		}
 		return 0;
 	}

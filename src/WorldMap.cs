@@ -136,24 +136,24 @@ public class WorldMap : MonoBehaviour
     private void ShipUpdate()
     {
         // 지도 포인트
-        int tempPoint = (m_uiMap.targetPortIdx - 1) * 10 + m_movePoint;
-        Debug.Log("Point = " + tempPoint);
+        int routePoint = (m_uiMap.targetPortIdx - 1) * 10 + m_movePoint;
+        Debug.Log("Point = " + routePoint);
 
         if (m_open == false)
         {
-            if(tempPoint > 499)
+            if(routePoint > 499)
             {
-                tempPoint = 499;
+                routePoint = 499;
             }
-            m_shipIconObj.transform.localPosition = m_allRouteList[tempPoint].transform.localPosition;
+            m_shipIconObj.transform.localPosition = m_allRouteList[routePoint].transform.localPosition;
         }
         else
         {
-            if (tempPoint > 499)
+            if (routePoint > 499)
             {
                 return;
             }
-            m_shipIconObj.transform.DOLocalMove(m_allRouteList[tempPoint].transform.localPosition, 1.0f);
+            m_shipIconObj.transform.DOLocalMove(m_allRouteList[routePoint].transform.localPosition, 1.0f);
         }
 
     }
