@@ -2960,7 +2960,7 @@ public class GameManager : Singleton<GameManager> {
                 for (int i = 1; i < 11; ++i)
                 {
                     int abilityLevel = userSaveData.GetCaptainLevel(i);
-					m_captainPage.UpdateCellIcon(i); //Conditional Characteristic Ability Upgrade Icon visible
+					m_captainPage.UpdateCellIcon(i); // Shows the ability row's upgrade icon when it can be upgraded
 
                     if (abilityLevel < 20)
                     {
@@ -2987,14 +2987,14 @@ public class GameManager : Singleton<GameManager> {
                     int captainLevel = userSaveData.GetCaptainLevel(CaptainIndex.GOLD);
                     int captainValue = CaptainUpgradeTable.valueX(CaptainIndex.GOLD, captainLevel);
 
-                    // Ship Update correction value
+                    // Next ship's gold price after the captain's discount
                     long buyPrice = ShipTable.buyGold(iNextShipno) - (long)(ShipTable.buyGold(iNextShipno) / 100f * captainValue);
                     int reMat = ShipTable.requireMaterialsIdx(iNextShipno);
 
                     int captainLevel2 = userSaveData.GetCaptainLevel(CaptainIndex.COLLECT);
                     int captainValue2 = CaptainUpgradeTable.valueX(CaptainIndex.COLLECT, captainLevel2);
 
-					// Required material value correction value of the next ship
+					// Next ship's material count after the captain's discount
                     int reMatCount = ShipTable.requireMaterialsValue(iNextShipno);
                     reMatCount -= (int)(reMatCount / 100f * captainValue2);
                     

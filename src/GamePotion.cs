@@ -93,29 +93,25 @@ public class GamePotion : MonoBehaviour {
 		switch(m_tooltipNum) {
 		case 1:
 			int		sec = Singleton<GameManager>.instance.userSaveData.GetPotionTimeData(1);
-			string	add1 = LocalTable.text("UI_SHOP_POTION_ITEM1_DESC");
-			string	s1 = string.Format( add1, 30, 2 );
+			string	desc1 = string.Format( LocalTable.text("UI_SHOP_POTION_ITEM1_DESC"), 30, 2 );
 			// Description first, then the remaining time as mm:ss, e.g. 125 seconds shows 02:05.
-			m_tooltipLabel.text = string.Format( "{2}\r\n{0:00}:{1:00}", sec/60, sec%60, s1);
+			m_tooltipLabel.text = string.Format( "{2}\r\n{0:00}:{1:00}", sec/60, sec%60, desc1);
 			break;
 		case 2:
 			int		sec2 = Singleton<GameManager>.instance.userSaveData.GetPotionTimeData(2);
-			string	add2 = LocalTable.text("UI_SHOP_POTION_ITEM2_DESC");
-			string	s2 = string.Format( add2, 30, 2 );
-			m_tooltipLabel.text = string.Format( "{2}\r\n{0:00}:{1:00}", sec2/60, sec2%60, s2);
+			string	desc2 = string.Format( LocalTable.text("UI_SHOP_POTION_ITEM2_DESC"), 30, 2 );
+			m_tooltipLabel.text = string.Format( "{2}\r\n{0:00}:{1:00}", sec2/60, sec2%60, desc2);
 			break;
 		case 3:
 			int		sec3 = Singleton<GameManager>.instance.userSaveData.GetPotionTimeData(3);
-			string	add3 = LocalTable.text("UI_SHOP_POTION_ITEM3_DESC");
-			string	s3 = string.Format( add3, 30, 2 );
-			m_tooltipLabel.text = string.Format( "{2}\r\n{0:00}:{1:00}", sec3/60, sec3%60, s3);
+			string	desc3 = string.Format( LocalTable.text("UI_SHOP_POTION_ITEM3_DESC"), 30, 2 );
+			m_tooltipLabel.text = string.Format( "{2}\r\n{0:00}:{1:00}", sec3/60, sec3%60, desc3);
 			break;
 		case 4:
 			int		sec4 = Singleton<GameManager>.instance.userSaveData.GetPotionTimeData(4);
-			string	add4 = LocalTable.text("UI_SHOP_POTION_ITEM4_DESC");
 			// Potion 4 passes different description arguments than potions 1 to 3.
-			string	s4 = string.Format( add4, 180, 3);
-			m_tooltipLabel.text = string.Format( "{2}\r\n{0:00}:{1:00}", sec4/60, sec4%60, s4);
+			string	desc4 = string.Format( LocalTable.text("UI_SHOP_POTION_ITEM4_DESC"), 180, 3);
+			m_tooltipLabel.text = string.Format( "{2}\r\n{0:00}:{1:00}", sec4/60, sec4%60, desc4);
 			break;
 		}
 	}
