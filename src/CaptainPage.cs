@@ -22,9 +22,9 @@ public class CaptainPage : MonoBehaviour
 		{
 			GameObject go = NGUITools.AddChild(m_scrollViewGrid, m_CaptainCellPrefab);
 			go.name = i.ToString();
-			CaptainCell temp = go.GetComponent<CaptainCell>();
-			temp.Create(i);
-			m_captainDic.Add(i, temp);
+			CaptainCell cell = go.GetComponent<CaptainCell>();
+			cell.Create(i);
+			m_captainDic.Add(i, cell);
 		}
 
 		m_uiGrid.repositionNow = true;
@@ -42,10 +42,10 @@ public class CaptainPage : MonoBehaviour
 	/// </summary>
 	public void UpdateCellIcon(int abilityIdx)
 	{
-		CaptainCell temp;
-		if (m_captainDic.TryGetValue(abilityIdx, out temp))
+		CaptainCell cell;
+		if (m_captainDic.TryGetValue(abilityIdx, out cell))
 		{
-			temp.CellIconUpdate();
+			cell.CellIconUpdate();
 		}
 	}
 }

@@ -80,14 +80,12 @@ public class GoodsCell : MonoBehaviour
 
 		if (m_nextLevel)
 		{
-			string temp = LocalTable.text("UI_ITEM_INFO" + m_itemIdx);
-			m_valueLabel.text = string.Format(temp, GetItemValue(m_itemLevel), GetItemValue(m_itemLevel + 1));
+			m_valueLabel.text = string.Format(LocalTable.text("UI_ITEM_INFO" + m_itemIdx), GetItemValue(m_itemLevel), GetItemValue(m_itemLevel + 1));
 			m_buyDiamondLabel.text = string.Format("{0:##,#}", ItemUpgradeTable.upgradDiamond(m_itemIdx, m_itemLevel + 1));
 		}
 		else
 		{
-			string temp = LocalTable.text("UI_ITEM_INFO" + m_itemIdx + "_MAX");
-			m_valueLabel.text = string.Format(temp, GetItemValue(m_itemLevel));
+			m_valueLabel.text = string.Format(LocalTable.text("UI_ITEM_INFO" + m_itemIdx + "_MAX"), GetItemValue(m_itemLevel));
 			NGUITools.SetActive(m_buyGoldBtnObj, false);
 			NGUITools.SetActive(m_buyDiamondBtnObj, false);
 		}

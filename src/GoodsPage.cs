@@ -22,9 +22,9 @@ public class GoodsPage : MonoBehaviour
 		{
 			GameObject go = NGUITools.AddChild(m_scrollViewGrid, m_GoodsCellPrefab);
 			go.name = i.ToString();
-			GoodsCell temp = go.GetComponent<GoodsCell>();
-			temp.Create(i);
-			m_goodsDic.Add(i, temp);
+			GoodsCell cell = go.GetComponent<GoodsCell>();
+			cell.Create(i);
+			m_goodsDic.Add(i, cell);
 		}
 
 		m_uiGrid.repositionNow = true;
@@ -36,9 +36,9 @@ public class GoodsPage : MonoBehaviour
 	/// </summary>
 	public void UpdateAllMat()
 	{
-		foreach (GoodsCell temp in m_goodsDic.Values)
+		foreach (GoodsCell cell in m_goodsDic.Values)
 		{
-			temp.UpdateCellMat();
+			cell.UpdateCellMat();
 		}
 	}
 
@@ -56,15 +56,15 @@ public class GoodsPage : MonoBehaviour
 	/// </summary>
 	public bool UpdateCellIcon()
 	{
-		bool bOK = false;
-		foreach (GoodsCell temp in m_goodsDic.Values)
+		bool anyAffordable = false;
+		foreach (GoodsCell cell in m_goodsDic.Values)
 		{
-			if (temp.CellIconUpdate() == true)
+			if (cell.CellIconUpdate() == true)
 			{
-				bOK = true;
+				anyAffordable = true;
 			}
 		}
 
-		return bOK;
+		return anyAffordable;
 	}
 }

@@ -25,9 +25,9 @@ public class ShipPage : MonoBehaviour
 		{
 			GameObject go = NGUITools.AddChild(m_scrollViewGrid, m_ShipCellPrefab);
 			go.name = level.ToString();
-			ShipCell temp = go.GetComponent<ShipCell>();
-			temp.Create(level, GetShipUse(level));
-			m_shipDic.Add(level, temp);
+			ShipCell cell = go.GetComponent<ShipCell>();
+			cell.Create(level, GetShipUse(level));
+			m_shipDic.Add(level, cell);
 		}
 
 		m_uiScrollView.ResetPosition();
