@@ -27,10 +27,10 @@ public class MaterialsPage : MonoBehaviour {
 		// GameManager keeps materials 1 to 15.
 		for (int matIdx=1; matIdx<16 ;matIdx++) {
 
-			GameObject	new_obj = NGUITools.AddChild(m_scrollViewGrid, m_materialsCellPrefab);
-			new_obj.name = matIdx.ToString();
+			GameObject	cellObj = NGUITools.AddChild(m_scrollViewGrid, m_materialsCellPrefab);
+			cellObj.name = matIdx.ToString();
 
-			MaterialsCell	materialsCell = new_obj.GetComponent<MaterialsCell>();
+			MaterialsCell	materialsCell = cellObj.GetComponent<MaterialsCell>();
 			materialsCell.Create( matIdx );
 			m_materialsDic.Add(matIdx, materialsCell);
 		}
